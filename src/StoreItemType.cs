@@ -1,0 +1,5 @@
+public enum StoreItemType
+{
+	Rocket,
+	Unlockable_MachineGun
+}
