@@ -4,7 +4,7 @@
 using Scripts.Ads;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
 	#region what the host reaches for
 
@@ -15,12 +15,51 @@ public static class Scenes
 	public static GameObject proWarning;
 	public static UILabel musicLabel;
 
+	public static GameState level;
+	public static EasyJoystick stick;
+	public static EasyButton jumpButton;
+	public static EasyButton attackButton;
+	public static GoatCamera goatCamera;
+	public static UILabel timerLabel;
+	public static UILabel actionLog;
+	public static UILabel achievementLabel;
+	public static UILabel scoreLabel;
+	public static UILabel timeLabel;
+	public static UILabel healthLabel;
+	public static UILabel bestLabel;
+	public static GameObject endPopup;
+	public static GameObject bestScoreBadge;
+	public static GameObject water;
+	public static GameObject beachGoer;
+	public static GameObject otherBeachGoer;
+	public static GameObject ring;
+	public static GameObject boat;
+	public static GameObject whale;
+	public static GameObject gasTank;
+
+	/// <summary>
+	/// The second player prefab: the shark starts at sea instead of the goat on the beach.
+	/// </summary>
+	public static bool playShark;
+
+	#endregion
+
+	#region layers
+
+	public const int WaterLayer = 2;
+	public const int GroundLayer = 8;
+	public const int PlayerLayer = 9;
+	public const int EnemyLayer = 10;
+	public const int GraveyardLayer = 11;
+
 	#endregion
 
 	public static void Register()
 	{
 		Engine.RegisterScene(0, BuildRoot);
 		Engine.RegisterScene(Config.MenuLevelIndex, BuildMenu);
+		Engine.RegisterScene(Config.BeachLevelIndex, () => BuildLevel(GameManager.MapType.Daytime, GameManager.MapType.Night, "Sand"));
+		Engine.RegisterScene(Config.IceLevelIndex, () => BuildLevel(GameManager.MapType.DaytimeIce, GameManager.MapType.NightIce, "Ice"));
 	}
 
 	static GameObject Make(string name, Transform parent = null)
@@ -28,6 +67,35 @@ public static class Scenes
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent;
 		return go;
+	}
+
+	static GameObject Box(string name, Vector3 position, Vector3 size, int layer = 0, bool trigger = false)
+	{
+		GameObject go = Make(name);
+		go.transform.position = position;
+		go.layer = layer;
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.size = size;
+		box.isTrigger = trigger;
+		return go;
+	}
+
+	static Animation Clips(GameObject go, params AnimationClip[] clips)
+	{
+		Animation animation = go.AddComponent<Animation>();
+		foreach (AnimationClip clip in clips)
+			animation.AddClip(clip, clip.name);
+		return animation;
+	}
+
+	static AnimationClip Loop(string name, float length)
+	{
+		return new AnimationClip(name, length, WrapMode.Loop);
+	}
+
+	static AnimationClip Once(string name, float length)
+	{
+		return new AnimationClip(name, length, WrapMode.Once);
 	}
 
 	static UILabel Label(string name, string text, Transform parent = null)
@@ -48,6 +116,11 @@ public static class Scenes
 		SoundManager sound = root.AddComponent<SoundManager>();
 		sound.musicClips = new AudioClip[] { new AudioClip("Beach Theme", 95), new AudioClip("Night Theme", 110) };
 		sound.defaultCollisionSound = new AudioClip("Thud", 0.3f);
+		sound.soundBinding = new SoundManager.MaterialSound[]
+		{
+			new SoundManager.MaterialSound { material = new PhysicMaterial("Wood"), sound = new AudioClip("Wood Knock", 0.4f) },
+			new SoundManager.MaterialSound { material = new PhysicMaterial("Ice"), sound = new AudioClip("Ice Crack", 0.5f) },
+		};
 		AdsManager ads = root.AddComponent<AdsManager>();
 		ads.adInfo = new AdSetupInfo { leadboltOfferWallId_Android = "offerwall-1001", leadboltAlertViewId_Android = "alert-2002" };
 		root.AddComponent<LeaderboardManager>();

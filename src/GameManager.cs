@@ -66,6 +66,7 @@ public class GameManager : MonoBehaviour
         timeLeft -= Time.deltaTime;
         if (timeLeft <= 0)
         {
+            timeLeft = 0;
             EndGame();
         }
 

@@ -101,8 +101,6 @@ public class GameState : StateBase
                 RenderSettings.fogStartDistance = mapElements.linearFogStart;
                 RenderSettings.fogEndDistance = mapElements.linearFogEnd;
                 
-                RenderSettings.skybox = mapElements.skyboxMaterial;
-                
                 break;
             }
         }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's physics: every collider is an axis-aligned box, a rigidbody moves
 // by gravity, forces and drag and is pushed out of static solids, and touching pairs get trigger and
-// collision messages. No rotation physics.
+// collision messages. No rotation physics; a body resting on a static solid slides to a stop.
 using System;
 using System.Collections.Generic;
 
@@ -231,6 +231,7 @@ namespace UnityEngine
 		public const int DefaultRaycastLayers = ~(1 << 2);
 		public const int AllLayers = ~0;
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		private const float Friction = 0.6f;
 
 		private static HashSet<long> touching = new HashSet<long>();
 		private static Dictionary<long, Collider[]> pairs = new Dictionary<long, Collider[]>();
@@ -493,10 +494,18 @@ namespace UnityEngine
 			body.transform.position += push;
 			Vector3 v = body.velocity;
 			if (v[axis] * sign < 0)
-			{
 				v[axis] = 0;
-				body.velocity = v;
+			if (axis == 1 && sign > 0)
+			{
+				// resting on it: friction slows the slide by Friction * g each second
+				Vector3 slide = new Vector3(v.x, 0, v.z);
+				float speed = slide.magnitude;
+				float slowed = Math.Max(0, speed - Friction * gravity.magnitude * Time.fixedDeltaTime);
+				if (speed > 0)
+					slide = slide * (slowed / speed);
+				v = new Vector3(slide.x, v.y, slide.z);
 			}
+			body.velocity = v;
 		}
 	}
 }

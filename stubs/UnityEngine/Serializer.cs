@@ -15,9 +15,14 @@ namespace UnityEngine
 		/// The fields the serializer keeps: on scripts the public and [SerializeField] ones, on the
 		/// engine's own components all of them.
 		/// </summary>
+		private static bool IsScript(Type type)
+		{
+			return typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != typeof(Serializer).Assembly;
+		}
+
 		private static IEnumerable<FieldInfo> Kept(Type type)
 		{
-			bool script = typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != typeof(Serializer).Assembly;
+			bool script = IsScript(type);
 			for (Type t = type; t != typeof(Component) && t != typeof(object); t = t.BaseType)
 			{
 				if (t == typeof(MonoBehaviour))
@@ -40,6 +45,8 @@ namespace UnityEngine
 
 		internal static void FillEmpty(object target)
 		{
+			if (target is Component && !IsScript(target.GetType()))
+				return;
 			foreach (FieldInfo field in Kept(target.GetType()))
 			{
 				if (field.GetValue(target) != null)

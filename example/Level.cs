@@ -1,0 +1,227 @@
+// The example's level scenes, 2 (beach) and 3 (ice), built in code as the scenes would hold them:
+// land at y 2.5 from z -30 to 30, the sea beyond it with its surface at Config.WaterLevel.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void BuildLevel(GameManager.MapType firstMap, GameManager.MapType secondMap, string groundName)
+	{
+		PhysicMaterial groundMaterial = new PhysicMaterial(groundName);
+		Box(groundName, new Vector3(0, 2, 0), new Vector3(100, 1, 60), GroundLayer).collider.sharedMaterial = groundMaterial;
+		Box("Graveyard", new Vector3(70, 2, 0), new Vector3(40, 1, 60), GraveyardLayer);
+		Box("Seabed", new Vector3(0, -2.5f, 80), new Vector3(100, 1, 100), GroundLayer);
+
+		water = Box("Water", new Vector3(0, 0, 80), new Vector3(100, 2 * Config.WaterLevel, 100), WaterLayer, true);
+		water.tag = Config.WaterTag;
+		WaterVolume waterVolume = water.AddComponent<WaterVolume>();
+		Set(waterVolume, "splashEffect", Effect("Splash"));
+		Set(waterVolume, "splashSounds", new AudioClip[] { new AudioClip("Splash", 0.8f) });
+
+		GameObject spawn = Make("SpawnPoint");
+		spawn.transform.position = playShark ? new Vector3(0, Config.WaterLevel, 40) : new Vector3(0, 2.5f, -20);
+
+		stick = Make("Move_Turn_Joystick").AddComponent<EasyJoystick>();
+		stick.speed = new Vector2(120, 5);
+		jumpButton = Make("Jump Button").AddComponent<EasyButton>();
+		attackButton = Make("Attack Button").AddComponent<EasyButton>();
+
+		goatCamera = Make("Main Camera").AddComponent<GoatCamera>();
+		goatCamera.positionOffset = new Vector3(0, 3, -6);
+		goatCamera.lookAtOffset = new Vector3(0, 1, 0);
+		goatCamera.smoothCamera = false;
+		goatCamera.cameraTouchTurnRatio = new Vector2(180, 60);
+
+		GameObject hud = Make("HUD");
+		timerLabel = Label("Timer", "{0}", hud.transform);
+		timerLabel.gameObject.AddComponent<TimerLabel>();
+		actionLog = Label("ActionLog", string.Empty, hud.transform);
+		actionLog.gameObject.AddComponent<ActionLog>();
+		achievementLabel = Label("AchievementLabel", string.Empty, hud.transform);
+		achievementLabel.gameObject.AddComponent<DisableAfterTimeout>().timeout = 3;
+		achievementLabel.gameObject.SetActive(false);
+
+		GameObject state = Make("GameState");
+		state.AddComponent<AudioSource>();
+		level = state.AddComponent<GameState>();
+		level.stateType = StateEnum.Game;
+		level.spawnPoint = spawn.transform;
+		level.playerPrefab = playShark ? SharkPrefab() : GoatPrefab();
+		level.joystick = stick;
+		level.goatCamera = goatCamera;
+		level.achievementLabel = achievementLabel;
+		level.defaultMapType = firstMap;
+
+		scoreLabel = Bind("Score", "Score: {0}", "score", hud);
+		timeLabel = Bind("Time", "Time: {0}", "timeLeft", hud);
+		healthLabel = Bind("Health", "Health: {0}", "health", hud);
+		bestLabel = Label("Best", "Best: {0}", hud.transform);
+		bestLabel.gameObject.AddComponent<BindPrefInt>().bindedKey = PlayerPrefsExt.PrefKeys.Highscore;
+
+		endPopup = Make("EndGamePopup");
+		bestScoreBadge = Make("BestScore", endPopup.transform);
+		EndGamePopup popup = endPopup.AddComponent<EndGamePopup>();
+		popup.bestScoreIndicator = bestScoreBadge;
+		popup.hideWhenShown = new GameObject[] { stick.gameObject, jumpButton.gameObject, attackButton.gameObject };
+		endPopup.SetActive(false);
+		level.endGamePopup = endPopup;
+
+		level.mapSetup = new GameState.MapSpecficElements[] { MapSetup(firstMap), MapSetup(secondMap) };
+
+		beachGoer = Scoring("Beach Goer 1", ScoringObjectType.People, new Vector3(0, 2.7f, -14), new Vector3(0.8f, 0.4f, 1.6f));
+		otherBeachGoer = Scoring("Beach Goer 2", ScoringObjectType.People, new Vector3(5, 2.7f, -12), new Vector3(0.8f, 0.4f, 1.6f));
+		ring = Scoring("Ring", ScoringObjectType.Ring, new Vector3(0, 2.1f, 40), new Vector3(1.5f, 0.4f, 1.5f));
+		boat = Scoring("Boat", ScoringObjectType.Boat, new Vector3(6, 2, 46), new Vector3(2, 0.6f, 4));
+		boat.collider.sharedMaterial = new PhysicMaterial("Wood");
+		whale = Scoring("Whale", ScoringObjectType.Whale, new Vector3(-6, 1.2f, 52), new Vector3(3, 2, 6));
+		level.effects = new GameState.EffectBinding[]
+		{
+			new GameState.EffectBinding { objectType = ScoringObjectType.People, effect = Effect("Confetti") },
+			new GameState.EffectBinding { objectType = ScoringObjectType.Ring, effect = Effect("Sparkle") },
+			new GameState.EffectBinding { objectType = ScoringObjectType.Boat, effect = Effect("Wood Splinters") },
+			new GameState.EffectBinding { objectType = ScoringObjectType.Whale, effect = Effect("Water Spout") },
+		};
+
+		gasTank = Box("Gas Tank", new Vector3(-5, 2.75f, -10), new Vector3(0.4f, 0.5f, 0.4f));
+		ExplodeOnTouch explosive = gasTank.AddComponent<ExplodeOnTouch>();
+		explosive.damageType = GameManager.DamageType.GasTank;
+		explosive.effect = Effect("Explosion");
+	}
+
+	/// <summary>
+	/// Scoring things lie lower than the goat, so its step rays pass over them and it bumps into them.
+	/// </summary>
+	static GameObject Scoring(string name, ScoringObjectType type, Vector3 position, Vector3 size)
+	{
+		GameObject go = Box(name, position, size);
+		ScoringObject scoring = go.AddComponent<ScoringObject>();
+		scoring.objectType = type;
+		scoring.effectOffset = new Vector3(0, 1, 0);
+		return go;
+	}
+
+	static GameState.MapSpecficElements MapSetup(GameManager.MapType map)
+	{
+		bool night = map == GameManager.MapType.Night || map == GameManager.MapType.NightIce;
+		return new GameState.MapSpecficElements
+		{
+			mapType = map,
+			elements = new GameObject[] { Make(map + " Sky"), Make(map + " Props") },
+			skyBoxMaterial = new Material(map + " Skybox"),
+			fogColor = night ? new Color(0.05f, 0.05f, 0.2f) : new Color(0.7f, 0.8f, 0.9f),
+			ambientLight = night ? new Color(0.2f, 0.2f, 0.3f) : new Color(0.9f, 0.9f, 0.8f),
+			music = new AudioClip(map + " Music", 90),
+			linearFogStart = night ? 10 : 40,
+			linearFogEnd = night ? 60 : 200,
+		};
+	}
+
+	static UILabel Bind(string name, string format, string member, GameObject hud)
+	{
+		UILabel label = Label(name, format, hud.transform);
+		label.gameObject.AddComponent<BindProperty>().source = new PropertyReference(level, member);
+		return label;
+	}
+
+	/// <summary>
+	/// A prefab with nothing but its name, for effects.
+	/// </summary>
+	static GameObject Effect(string name)
+	{
+		return Engine.Template(name);
+	}
+
+	/// <summary>
+	/// Sets a [SerializeField] field, as the scene file would.
+	/// </summary>
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+	}
+
+	#region player prefabs
+
+	static GameObject PlayerBody(string name, out FloatInWater floater)
+	{
+		GameObject player = Engine.Template(name);
+		player.tag = Config.PlayerTag;
+		player.layer = PlayerLayer;
+		player.AddComponent<Rigidbody>();
+		floater = player.AddComponent<FloatInWater>();
+		floater.waterLevel = Config.WaterLevel;
+		Set(floater, "rippleEffectPrefab", Effect("Ripple"));
+		player.AddComponent<Player>();
+		player.AddComponent<AudioSource>();
+		player.AddComponent<PlayerBeeMee>().clips = new AudioClip[] { new AudioClip(name + " Hurt", 0.5f) };
+		player.AddComponent<ParticleSystem>();
+		return player;
+	}
+
+	static GameObject GoatPrefab()
+	{
+		FloatInWater floater;
+		GameObject goat = PlayerBody("Goat", out floater);
+		CapsuleCollider capsule = goat.AddComponent<CapsuleCollider>();
+		capsule.center = new Vector3(0, 0.395f, 0);
+		capsule.radius = 0.3f;
+		capsule.height = 0.79f;
+		Animation animation = Clips(goat, Loop("Idle", 2), Loop("Walk", 1), Loop("Swim", 1.2f), Loop("Float", 3), Once("Jump", 0.6f), Once("WaterJump", 1.5f), Once("Attack", 0.9f));
+
+		GoatController controller = goat.AddComponent<GoatController>();
+		controller.groundLayers = (1 << GroundLayer) | (1 << GraveyardLayer);
+		controller.hitLayers = (1 << 0) | (1 << EnemyLayer);
+		controller.jumpSpeed = 20;
+		controller.waterJumpSpeed = 30;
+		controller.waterMoveEffect = goat.GetComponent<ParticleSystem>();
+		controller.hitEffectPrefab = Effect("Hit Sparks");
+		controller.animations = new GoatController.StateAnimation[]
+		{
+			GoatAnimation(GoatController.BehaviourPattern.Idle, animation["Idle"].clip),
+			GoatAnimation(GoatController.BehaviourPattern.Walk, animation["Walk"].clip),
+			GoatAnimation(GoatController.BehaviourPattern.Swim, animation["Swim"].clip),
+			GoatAnimation(GoatController.BehaviourPattern.Float, animation["Float"].clip),
+			GoatAnimation(GoatController.BehaviourPattern.Jump, animation["Jump"].clip),
+			GoatAnimation(GoatController.BehaviourPattern.WaterJump, animation["WaterJump"].clip),
+			GoatAnimation(GoatController.BehaviourPattern.Attack, animation["Attack"].clip),
+		};
+		return goat;
+	}
+
+	static GoatController.StateAnimation GoatAnimation(GoatController.BehaviourPattern pattern, AnimationClip clip)
+	{
+		return new GoatController.StateAnimation { pattern = pattern, clips = new AnimationClip[] { clip } };
+	}
+
+	static GameObject SharkPrefab()
+	{
+		FloatInWater floater;
+		GameObject shark = PlayerBody("Shark", out floater);
+		CapsuleCollider capsule = shark.AddComponent<CapsuleCollider>();
+		capsule.radius = 0.4f;
+		capsule.height = 2;
+		capsule.direction = 2;
+		Animation animation = Clips(shark, Loop("Idle", 2), Loop("Swim", 1), Once("WaterJump", 1.5f), Once("Bite", 0.8f));
+
+		SharkController controller = shark.AddComponent<SharkController>();
+		controller.groundLayers = 1 << GroundLayer;
+		controller.hitLayers = (1 << 0) | (1 << EnemyLayer);
+		controller.waterJumpSpeed = 30;
+		controller.waterJumpForce = new Vector3(0, 15, 10);
+		controller.swimSpeed = 1.5f;
+		controller.waterMoveEffect = shark.GetComponent<ParticleSystem>();
+		controller.animations = new SharkController.StateAnimation[]
+		{
+			SharkAnimation(SharkController.BehaviourPattern.Idle, animation["Idle"].clip),
+			SharkAnimation(SharkController.BehaviourPattern.Swim, animation["Swim"].clip),
+			SharkAnimation(SharkController.BehaviourPattern.WaterJump, animation["WaterJump"].clip),
+			SharkAnimation(SharkController.BehaviourPattern.Attack, animation["Bite"].clip),
+		};
+		return shark;
+	}
+
+	static SharkController.StateAnimation SharkAnimation(SharkController.BehaviourPattern pattern, AnimationClip clip)
+	{
+		return new SharkController.StateAnimation { pattern = pattern, clips = new AnimationClip[] { clip } };
+	}
+
+	#endregion
+}
