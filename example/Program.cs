@@ -16,6 +16,7 @@ public static class Program
 
 		Session.Boot(prefs);
 		Engine.Run(3.5f, Session.FrameLength);
+		UseMenu(prefs);
 
 		Session.Play(map);
 		Session.Say("level " + Application.loadedLevel + " loaded for " + map);
@@ -47,6 +48,36 @@ public static class Program
 		Session.RunUntil(() => Scenes.menu.isActive, 5);
 		Session.Say("back in the menu: level " + Application.loadedLevel);
 		Summary(map);
+
+		Session.Click(Scenes.menu, "OnMusicPressed");
+		Session.Play(map);
+		Session.Say("a round with music off: music " + (Scenes.root.audio.isPlaying ? "playing" : "silent"));
+		Session.Click(Scenes.level, "OnReturnToMenu");
+		Session.RunUntil(() => Scenes.menu.isActive, 5);
+
+		Session.Say("a new start of the game");
+		Session.Boot(prefs);
+		Session.Say("music label " + Scenes.musicLabel.text + ", high score " + PlayerPrefsExt.GetInt(PlayerPrefsExt.PrefKeys.Highscore));
+	}
+
+	/// <summary>
+	/// Every button of the menu but the maps.
+	/// </summary>
+	static void UseMenu(string prefs)
+	{
+		Session.Click(Scenes.menu, "OnGoProPressed");
+		Session.Click(Scenes.menu, "ShowProWarning");
+		Session.Say("pro warning " + (Scenes.proWarning.activeSelf ? "shown" : "hidden"));
+		Session.Click(Scenes.menu, "GoPro");
+		Session.Click(Scenes.menu, "CloseProWarning");
+		Session.Say("pro warning " + (Scenes.proWarning.activeSelf ? "shown" : "hidden"));
+		Session.Click(Scenes.menu, "OnHighscorePressed");
+		Session.Click(Scenes.menu, "OnAchievementsPressed");
+		Session.Say("music label " + Scenes.musicLabel.text);
+		Session.Click(Scenes.menu, "OnMusicPressed");
+		Session.Say("music label " + Scenes.musicLabel.text + ", prefs file " + File.ReadAllText(prefs));
+		Session.Click(Scenes.menu, "OnMusicPressed");
+		Session.Say("music label " + Scenes.musicLabel.text);
 	}
 
 	static void Show(string what)

@@ -159,11 +159,15 @@ namespace UnityEngine
 			return component;
 		}
 
+		/// <summary>
+		/// A destroyed object still answers with the components it had, so a handler left subscribed to
+		/// a static event by an earlier start of the game does no harm.
+		/// </summary>
 		public Component GetComponent(Type type)
 		{
 			foreach (Component component in components)
 			{
-				if (type.IsInstanceOfType(component) && !component.destroyed)
+				if (type.IsInstanceOfType(component) && (!component.destroyed || destroyed))
 					return component;
 			}
 			return null;
