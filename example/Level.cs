@@ -65,14 +65,18 @@ public static partial class Scenes
 		endPopup.SetActive(false);
 		level.endGamePopup = endPopup;
 
+		GameObject debugHud = Make("DebugHUD");
+		debugLabel = Label("DebugText", string.Empty, debugHud.transform);
+		debugHud.AddComponent<DebugHUD>();
+
 		level.mapSetup = new GameState.MapSpecficElements[] { MapSetup(firstMap), MapSetup(secondMap) };
 
 		beachGoer = Scoring("Beach Goer 1", ScoringObjectType.People, new Vector3(0, 2.7f, -14), new Vector3(0.8f, 0.4f, 1.6f));
 		otherBeachGoer = Scoring("Beach Goer 2", ScoringObjectType.People, new Vector3(5, 2.7f, -12), new Vector3(0.8f, 0.4f, 1.6f));
-		ring = Scoring("Ring", ScoringObjectType.Ring, new Vector3(0, 2.1f, 40), new Vector3(1.5f, 0.4f, 1.5f));
-		boat = Scoring("Boat", ScoringObjectType.Boat, new Vector3(6, 2, 46), new Vector3(2, 0.6f, 4));
+		ring = Scoring("Ring", ScoringObjectType.Ring, new Vector3(0, 1.8f, 40), new Vector3(1.5f, 0.4f, 1.5f));
+		boat = Scoring("Boat", ScoringObjectType.Boat, new Vector3(6, 1.8f, 46), new Vector3(2, 0.4f, 4));
 		boat.collider.sharedMaterial = new PhysicMaterial("Wood");
-		whale = Scoring("Whale", ScoringObjectType.Whale, new Vector3(-6, 1.2f, 52), new Vector3(3, 2, 6));
+		whale = Scoring("Whale", ScoringObjectType.Whale, new Vector3(-6, 1, 52), new Vector3(3, 2, 6));
 		level.effects = new GameState.EffectBinding[]
 		{
 			new GameState.EffectBinding { objectType = ScoringObjectType.People, effect = Effect("Confetti") },

@@ -92,17 +92,22 @@ public static class Program
 	{
 		Session.Drive(Scenes.beachGoer, 5);
 		Show("walked into a beach goer");
+		Session.Say("achievement label: " + Scenes.achievementLabel.text);
 		Session.Drive(Scenes.otherBeachGoer, 5);
 		Show("walked into another");
+		Session.Say("achievement label: " + Scenes.achievementLabel.text + ", its pref " + PlayerPrefs.GetString("Achievement3"));
 		Session.Drive(Scenes.gasTank, 8);
-		Engine.Run(0.5f, Session.FrameLength);
 		Show("walked into the gas tank");
+		Engine.Run(1, Session.FrameLength);
+		Show("knocked back");
 		Session.Drive(new Vector3(0, 0, 36), 1, 20);
 		Show("swam out");
 		Session.Drive(Scenes.ring, 5);
+		Show("swam into the ring");
 		Session.Drive(Scenes.boat, 8);
+		Show("swam into the boat");
 		Session.Drive(Scenes.whale, 8);
-		Show("swam into the ring, the boat and the whale");
+		Show("swam into the whale");
 		Session.Say("action log: " + Scenes.actionLog.text.Replace("\n", " | "));
 	}
 
@@ -116,6 +121,7 @@ public static class Program
 		{
 			foreach (UILabel label in new UILabel[] { Scenes.timerLabel, Scenes.scoreLabel, Scenes.timeLabel, Scenes.healthLabel, Scenes.bestLabel, Scenes.actionLog })
 				Console.WriteLine("label " + label.name + ": " + label.text.Replace("\n", " | "));
+			Console.WriteLine("debug HUD: " + Scenes.debugLabel.text.Replace("\n", " | "));
 		}
 		Console.WriteLine();
 	}

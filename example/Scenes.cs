@@ -36,6 +36,7 @@ public static partial class Scenes
 	public static GameObject boat;
 	public static GameObject whale;
 	public static GameObject gasTank;
+	public static UILabel debugLabel;
 
 	/// <summary>
 	/// The second player prefab: the shark starts at sea instead of the goat on the beach.

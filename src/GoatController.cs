@@ -87,6 +87,9 @@ public class GoatController : MonoBehaviour {
 		EasyJoystick.On_JoystickMoveEnd+=On_JoystickMoveEnd;
 		EasyButton.On_ButtonDown+=HandleOn_ButtonDown;
 		EasyButton.On_ButtonUp+=HandleOn_ButtonUp;
+		if(GameRoot.instance!=null){
+			GameRoot.Game.onHealthDecrease+=HandleonHealthDecrease;
+		}
 	}
 	
 	void HandleonHealthDecrease (int decrease, int total)
@@ -227,6 +230,9 @@ public class GoatController : MonoBehaviour {
 		EasyJoystick.On_JoystickMoveEnd-=On_JoystickMoveEnd;
 		EasyButton.On_ButtonDown-=HandleOn_ButtonDown;
 		EasyButton.On_ButtonUp-=HandleOn_ButtonUp;
+		if(GameRoot.instance!=null){
+			GameRoot.Game.onHealthDecrease-=HandleonHealthDecrease;
+		}
 	}
 
 	void OnDestroy() {

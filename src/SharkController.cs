@@ -82,6 +82,11 @@ public class SharkController : MonoBehaviour {
 		EasyJoystick.On_JoystickMoveEnd += On_JoystickMoveEnd;
 		EasyButton.On_ButtonDown += HandleOn_ButtonDown;
 		EasyButton.On_ButtonUp += HandleOn_ButtonUp;
+
+		if (GameRoot.instance != null)
+		{
+			GameRoot.Game.onHealthDecrease += HandleonHealthDecrease;
+		}
 	}
 
 	private void HandleonHealthDecrease(int decrease, int total)
@@ -245,6 +250,11 @@ public class SharkController : MonoBehaviour {
 		EasyJoystick.On_JoystickMoveEnd -= On_JoystickMoveEnd;
 		EasyButton.On_ButtonDown -= HandleOn_ButtonDown;
 		EasyButton.On_ButtonUp -= HandleOn_ButtonUp;
+
+		if (GameRoot.instance != null)
+		{
+			GameRoot.Game.onHealthDecrease -= HandleonHealthDecrease;
+		}
 	}
 
 	void OnDestroy()
