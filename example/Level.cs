@@ -18,7 +18,7 @@ public static partial class Scenes
 		Set(waterVolume, "splashSounds", new AudioClip[] { new AudioClip("Splash", 0.8f) });
 
 		GameObject spawn = Make("SpawnPoint");
-		spawn.transform.position = playShark ? new Vector3(0, Config.WaterLevel, 40) : new Vector3(0, 2.5f, -20);
+		spawn.transform.position = playShark ? new Vector3(10, Config.WaterLevel, 40) : new Vector3(0, 2.5f, -20);
 
 		stick = Make("Move_Turn_Joystick").AddComponent<EasyJoystick>();
 		stick.speed = new Vector2(120, 5);
@@ -65,6 +65,10 @@ public static partial class Scenes
 		endPopup.SetActive(false);
 		level.endGamePopup = endPopup;
 
+		lifeguard = Person("Lifeguard", new Vector3(-8, 3.4f, -4), new Vector3(0.6f, 1.8f, 0.6f)).AddComponent<DamageManager>();
+		lifeguard.GetComponent<ReplaceByRagdoll>().parentObject = lifeguard;
+		sunbather = Person("Sunbather", new Vector3(8, 2.65f, 0), new Vector3(0.8f, 0.3f, 1.6f));
+
 		GameObject debugHud = Make("DebugHUD");
 		debugLabel = Label("DebugText", string.Empty, debugHud.transform);
 		debugHud.AddComponent<DebugHUD>();
@@ -89,6 +93,29 @@ public static partial class Scenes
 		ExplodeOnTouch explosive = gasTank.AddComponent<ExplodeOnTouch>();
 		explosive.damageType = GameManager.DamageType.GasTank;
 		explosive.effect = Effect("Explosion");
+	}
+
+	/// <summary>
+	/// Someone who becomes a ragdoll when the player touches them, pushed along, with a sound.
+	/// </summary>
+	static GameObject Person(string name, Vector3 position, Vector3 size)
+	{
+		GameObject person = Box(name, position, size, 0, true);
+		person.AddComponent<Renderer>().material = new Material(name + " Clothes");
+		GameObject ragdoll = Engine.Template(name + " Ragdoll");
+		ragdoll.layer = WaterLayer;
+		ragdoll.transform.position = new Vector3(0, 0.3f - size.y / 2, 0);
+		ragdoll.AddComponent<Rigidbody>().mass = 10;
+		ragdoll.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.3f, 1.6f);
+		SphereCollider reach = ragdoll.AddComponent<SphereCollider>();
+		reach.radius = 1;
+		reach.isTrigger = true;
+		ragdoll.AddComponent<Renderer>();
+		ragdoll.AddComponent<RagdollInteraction>();
+		ReplaceByRagdoll replace = person.AddComponent<ReplaceByRagdoll>();
+		replace.ragdoll = ragdoll;
+		replace.sourceRenderer = person.renderer;
+		return person;
 	}
 
 	/// <summary>

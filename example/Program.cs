@@ -29,8 +29,11 @@ public static class Program
 		Engine.Frame(Session.FrameLength);
 		Session.Say("round started: " + GameRoot.Game.timeLeft.ToString("F2") + " s left, timer " + Scenes.timerLabel.text + ", health " + GameRoot.Game.health + ", score " + GameRoot.Game.score);
 
-		if (!Scenes.playShark)
+		if (Scenes.playShark)
+			PlayShark();
+		else
 			PlayGoat();
+		DragCamera();
 
 		while (!Session.RunUntil(() => GameRoot.Game.gameEnded, 60))
 			Session.Say("timer " + Scenes.timerLabel.text + ", " + Scenes.timeLabel.text + ", " + Scenes.healthLabel.text);
@@ -82,7 +85,7 @@ public static class Program
 
 	static void Show(string what)
 	{
-		Session.Say(what + ": goat at " + Session.player.position + ", " + Scenes.scoreLabel.text + ", " + Scenes.healthLabel.text);
+		Session.Say(what + ": player at " + Session.player.position + ", " + Scenes.scoreLabel.text + ", " + Scenes.healthLabel.text);
 	}
 
 	/// <summary>
@@ -100,7 +103,25 @@ public static class Program
 		Show("walked into the gas tank");
 		Engine.Run(1, Session.FrameLength);
 		Show("knocked back");
-		Session.Drive(new Vector3(0, 0, 36), 1, 20);
+		Session.Press(Scenes.jumpButton);
+		Engine.Run(0.4f, Session.FrameLength);
+		Show("jumped: " + Session.player.animation.clipName);
+		Engine.Run(1.5f, Session.FrameLength);
+		Show("landed: " + Session.player.animation.clipName);
+
+		Session.Drive(new Vector3(-8, 0, -5), 0.2f, 10);
+		Session.Face(Scenes.lifeguard.transform.position);
+		for (int i = 0; i < 2; i++)
+		{
+			Session.Press(Scenes.attackButton);
+			Engine.Run(0.5f, Session.FrameLength);
+			Session.Say("attacking: " + Session.player.animation.clipName + ", lifeguard health " + Scenes.lifeguard.health);
+			Engine.Run(0.6f, Session.FrameLength);
+			Session.Say("attacked: " + Session.player.animation.clipName + ", lifeguard health " + Scenes.lifeguard.health);
+		}
+
+		Session.Drive(new Vector3(-2, 0, 36), 1, 20);
+		Show("in the water: " + Session.player.animation.clipName + ", capsule along " + ((CapsuleCollider)Session.player.collider).direction + ", drag " + Session.player.rigidbody.drag);
 		Show("swam out");
 		Session.Drive(Scenes.ring, 5);
 		Show("swam into the ring");
@@ -108,7 +129,64 @@ public static class Program
 		Show("swam into the boat");
 		Session.Drive(Scenes.whale, 8);
 		Show("swam into the whale");
+		Session.Drive(new Vector3(0, 0, 60), 1, 10);
+		Scenes.stick.Push(new Vector2(0, 1));
+		Engine.Run(0.5f, Session.FrameLength);
+		Show("swimming: " + Session.player.animation.clipName + " at speed " + Session.player.animation["Swim"].speed);
+		Scenes.stick.Release();
+		Engine.Frame(Session.FrameLength);
+		Show("let go of the stick: " + Session.player.animation.clipName);
+		Session.Press(Scenes.jumpButton);
+		Session.RunUntil(() => !GameRoot.Game.isPlayerInWater, 3);
+		Show("jumped out of the water: " + Session.player.animation.clipName + ", capsule along " + ((CapsuleCollider)Session.player.collider).direction + ", drag " + Session.player.rigidbody.drag);
+		Session.RunUntil(() => GameRoot.Game.isPlayerInWater, 3);
+		Engine.Run(3, Session.FrameLength);
+		Show("back in the water: " + Session.player.animation.clipName + ", capsule along " + ((CapsuleCollider)Session.player.collider).direction);
 		Session.Say("action log: " + Scenes.actionLog.text.Replace("\n", " | "));
+	}
+
+	/// <summary>
+	/// Swims, jumps, lunges and bites.
+	/// </summary>
+	static void PlayShark()
+	{
+		Engine.Run(1, Session.FrameLength);
+		Scenes.stick.Push(new Vector2(0.5f, 1));
+		Engine.Run(2, Session.FrameLength);
+		Show("swimming and turning: " + Session.player.animation.clipName + ", facing " + Session.player.eulerAngles.y.ToString("F0"));
+		Scenes.stick.Release();
+		Engine.Frame(Session.FrameLength);
+		Session.Press(Scenes.jumpButton);
+		Engine.Run(0.5f, Session.FrameLength);
+		Show("water jump: " + Session.player.animation.clipName);
+		Session.Hold(new Vector2(0, 1), 0.5f);
+		Show("swam on: " + Session.player.animation.clipName);
+		Session.Press(Scenes.attackButton);
+		Engine.Run(0.4f, Session.FrameLength);
+		Show("lunge: " + Session.player.animation.clipName + ", speed " + Session.player.rigidbody.velocity.magnitude.ToString("F1"));
+		Engine.Run(3, Session.FrameLength);
+		Session.player.GetComponent<SharkController>().Bite(Scenes.lifeguard);
+		Engine.Frame(Session.FrameLength);
+		Session.Say("bit the lifeguard: health " + Scenes.lifeguard.health + ", " + Session.player.animation.clipName);
+	}
+
+	/// <summary>
+	/// A finger drags across the middle of the screen, then lets go.
+	/// </summary>
+	static void DragCamera()
+	{
+		Transform view = Scenes.goatCamera.transform;
+		Session.Say("camera at " + view.position + " behind " + Session.player.position);
+		Input.Press(new Vector3(480, 320, 0));
+		for (int x = 480; x <= 640; x += 20)
+		{
+			Input.Move(new Vector3(x, 320, 0));
+			Engine.Frame(Session.FrameLength);
+		}
+		Session.Say("camera dragged to " + view.position);
+		Input.Release();
+		Engine.Run(1, Session.FrameLength);
+		Session.Say("camera sprang back to " + view.position);
 	}
 
 	static void Summary(GameManager.MapType map)

@@ -37,6 +37,8 @@ public static partial class Scenes
 	public static GameObject whale;
 	public static GameObject gasTank;
 	public static UILabel debugLabel;
+	public static DamageManager lifeguard;
+	public static GameObject sunbather;
 
 	/// <summary>
 	/// The second player prefab: the shark starts at sea instead of the goat on the beach.

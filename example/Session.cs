@@ -100,7 +100,7 @@ public static class Session
 	/// Holds the stick toward the point, turning first, until the player arrives or the seconds have
 	/// passed; then lets go.
 	/// </summary>
-	static bool Drive(Vector3 target, Func<bool> arrivedAt, float seconds)
+	static bool Drive(Vector3 target, Func<bool> arrivedAt, float seconds, bool walk = true)
 	{
 		bool arrived = RunUntil(() =>
 		{
@@ -111,12 +111,25 @@ public static class Session
 			Vector3 forward = player.forward;
 			forward.y = 0;
 			float angle = Vector3.Angle(forward, to) * (Vector3.Cross(forward, to).y < 0 ? -1 : 1);
-			Scenes.stick.Push(new Vector2(Mathf.Clamp(angle / 30, -1, 1), Mathf.Abs(angle) < 25 ? 1 : 0));
+			Scenes.stick.Push(new Vector2(Mathf.Clamp(angle / 30, -1, 1), walk && Mathf.Abs(angle) < 25 ? 1 : 0));
 			return false;
 		}, seconds);
 		Scenes.stick.Release();
 		Engine.Frame(FrameLength);
 		return arrived;
+	}
+
+	/// <summary>
+	/// Turns the player in place toward the point.
+	/// </summary>
+	public static void Face(Vector3 target)
+	{
+		Drive(target, () =>
+		{
+			Vector3 to = target - player.position;
+			to.y = 0;
+			return Vector3.Angle(new Vector3(player.forward.x, 0, player.forward.z), to) < 3;
+		}, 5, false);
 	}
 
 	/// <summary>

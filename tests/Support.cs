@@ -11,9 +11,21 @@ public abstract class GameTest
 {
 	protected readonly string prefs = Path.Combine(Path.GetTempPath(), "goat-test-" + System.Guid.NewGuid().ToString("N") + ".prefs");
 
-	protected void Boot()
+	protected void Boot(bool shark = false)
 	{
+		Scenes.playShark = shark;
 		Session.Boot(prefs);
+	}
+
+	protected void Play(GameManager.MapType map = GameManager.MapType.Daytime, bool shark = false)
+	{
+		Boot(shark);
+		Session.Play(map);
+	}
+
+	protected static string Clip
+	{
+		get { return Session.player.animation.clipName; }
 	}
 
 	protected static bool Logged(string text)
