@@ -69,6 +69,32 @@ public static partial class Scenes
 		lifeguard.GetComponent<ReplaceByRagdoll>().parentObject = lifeguard;
 		sunbather = Person("Sunbather", new Vector3(8, 2.65f, 0), new Vector3(0.8f, 0.3f, 1.6f));
 
+		zombieSpawner = Make("ZombieSpawner").AddComponent<ZombieSpawner>();
+		zombieSpawner.zombiePrefab = ZombiePrefab();
+		zombieSpawner.spawnableLayers = 1 << GraveyardLayer;
+		zombieSpawner.maxZombieAmount = 2;
+		zombieSpawner.spawnProbability = 0.5f;
+
+		GameObject spiderObject = Box("Spider", new Vector3(-20, 2.75f, 10), new Vector3(0.8f, 0.5f, 0.8f));
+		spiderObject.AddComponent<Rigidbody>().isKinematic = true;
+		spider = spiderObject.AddComponent<SpiderController>();
+		spider.walkPoints = new Transform[] { Point(-20, 10), Point(-14, 10), Point(-17, 16) };
+		spider.turnSpeed = 180;
+		seagull = Flyer("Seagull", iTweenPathFollower.FollowType.Time);
+		kite = Flyer("Kite", iTweenPathFollower.FollowType.Speed);
+
+		beachBall = Box("Beach Ball", new Vector3(3, 2.75f, -18), new Vector3(0.5f, 0.5f, 0.5f));
+		beachBall.AddComponent<PlayerSound>().clips = new AudioClip[] { new AudioClip("Boing", 0.4f) };
+		beachBall.AddComponent<KickOnTouch>();
+		umbrella = Make("Beach Umbrella").AddComponent<Renderer>();
+		umbrella.gameObject.AddComponent<RandomizeMaterial>().materials = new Material[] { new Material("Red Stripes"), new Material("Blue Stripes"), new Material("Yellow Stripes") };
+		rateButton = Make("Rate Button", hud.transform);
+		rateButton.AddComponent<PlatformSpecific>().platform = RuntimePlatform.Android;
+		gameCenterButton = Make("Game Center Button", hud.transform);
+		gameCenterButton.AddComponent<PlatformSpecific>().platform = RuntimePlatform.IPhonePlayer;
+		proBadge = Make("Pro Badge", hud.transform);
+		proBadge.AddComponent<HideInFree>();
+
 		GameObject debugHud = Make("DebugHUD");
 		debugLabel = Label("DebugText", string.Empty, debugHud.transform);
 		debugHud.AddComponent<DebugHUD>();
@@ -169,6 +195,61 @@ public static partial class Scenes
 		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
 	}
 
+	static Transform Point(float x, float z)
+	{
+		GameObject point = Make("Point");
+		point.transform.position = new Vector3(x, 2.75f, z);
+		return point.transform;
+	}
+
+	/// <summary>
+	/// Loops round a square in the air, in 8 seconds or at 4 units a second.
+	/// </summary>
+	static GameObject Flyer(string name, iTweenPathFollower.FollowType followType)
+	{
+		float height = followType == iTweenPathFollower.FollowType.Time ? 12 : 15;
+		iTweenPath path = Make(name + " Path").AddComponent<iTweenPath>();
+		path.nodes.AddRange(new Vector3[] { new Vector3(-10, height, 0), new Vector3(10, height, 0), new Vector3(10, height, 20), new Vector3(-10, height, 20), new Vector3(-10, height, 0) });
+		GameObject flyer = Make(name);
+		iTweenPathFollower follower = flyer.AddComponent<iTweenPathFollower>();
+		follower.pathRef = path;
+		follower.followType = followType;
+		follower.followTime = 8;
+		follower.followSpeed = 4;
+		follower.easing = iTween.EaseType.linear;
+		return flyer;
+	}
+
+	static GameObject ZombiePrefab()
+	{
+		GameObject zombie = Engine.Template("Zombie");
+		zombie.layer = EnemyLayer;
+		zombie.AddComponent<Rigidbody>();
+		BoxCollider body = zombie.AddComponent<BoxCollider>();
+		body.center = new Vector3(0, 0.9f, 0);
+		body.size = new Vector3(0.6f, 1.8f, 0.6f);
+		zombie.AddComponent<DamageManager>();
+		Animation animation = Clips(zombie, Loop("Zombie Walk", 1), Once("Zombie Swipe", 1), Loop("Zombie Idle", 2), Once("Zombie Hit", 0.4f), Once("Zombie Death", 1.5f));
+		ZombieAI ai = zombie.AddComponent<ZombieAI>();
+		ai.walkAnimation = animation["Zombie Walk"].clip;
+		ai.attackAnimations = new AnimationClip[] { animation["Zombie Swipe"].clip };
+		ai.idleAnimation = animation["Zombie Idle"].clip;
+		ai.hitAnimation = animation["Zombie Hit"].clip;
+		ai.deathAnimation = animation["Zombie Death"].clip;
+		ai.walkSpeed = 3;
+		ai.attackDistance = 1;
+		ai.followSoundProbabilty = 0.01f;
+		ai.damageType = GameManager.DamageType.GasTank;
+		ai.behaviourSounds = new ZombieAI.SoundBinding[]
+		{
+			new ZombieAI.SoundBinding { pattern = ZombieAI.BehaviourPattern.Follow, sounds = new AudioClip[] { new AudioClip("Zombie Groan", 1.5f) } },
+			new ZombieAI.SoundBinding { pattern = ZombieAI.BehaviourPattern.Attack, sounds = new AudioClip[] { new AudioClip("Zombie Snarl", 0.5f) } },
+			new ZombieAI.SoundBinding { pattern = ZombieAI.BehaviourPattern.Hit, sounds = new AudioClip[] { new AudioClip("Zombie Grunt", 0.3f) } },
+			new ZombieAI.SoundBinding { pattern = ZombieAI.BehaviourPattern.Death, sounds = new AudioClip[] { new AudioClip("Zombie Death Cry", 1) } },
+		};
+		return zombie;
+	}
+
 	#region player prefabs
 
 	static GameObject PlayerBody(string name, out FloatInWater floater)
@@ -180,6 +261,7 @@ public static partial class Scenes
 		floater = player.AddComponent<FloatInWater>();
 		floater.waterLevel = Config.WaterLevel;
 		Set(floater, "rippleEffectPrefab", Effect("Ripple"));
+		floater.rippleEffectInWater = true;
 		player.AddComponent<Player>();
 		player.AddComponent<AudioSource>();
 		player.AddComponent<PlayerBeeMee>().clips = new AudioClip[] { new AudioClip(name + " Hurt", 0.5f) };

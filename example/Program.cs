@@ -93,6 +93,9 @@ public static class Program
 	/// </summary>
 	static void PlayGoat()
 	{
+		Session.Drive(Scenes.beachBall, 5);
+		Session.Say("umbrella " + Scenes.umbrella.material.name + "; rate button " + (Scenes.rateButton.activeSelf ? "shown" : "hidden")
+			+ ", game center button " + (Scenes.gameCenterButton.activeSelf ? "shown" : "hidden") + ", pro badge " + (Scenes.proBadge.activeSelf ? "shown" : "hidden"));
 		Session.Drive(Scenes.beachGoer, 5);
 		Show("walked into a beach goer");
 		Session.Say("achievement label: " + Scenes.achievementLabel.text);
@@ -120,8 +123,15 @@ public static class Program
 			Session.Say("attacked: " + Session.player.animation.clipName + ", lifeguard health " + Scenes.lifeguard.health);
 		}
 
+		TouchSunbather();
+		FightZombies();
+		WatchMovers();
+
 		Session.Drive(new Vector3(-2, 0, 36), 1, 20);
-		Show("in the water: " + Session.player.animation.clipName + ", capsule along " + ((CapsuleCollider)Session.player.collider).direction + ", drag " + Session.player.rigidbody.drag);
+		Show("in the water: " + Session.player.animation.clipName + ", capsule along " + ((CapsuleCollider)Session.player.collider).direction
+			+ ", drag " + Session.player.rigidbody.drag + " and " + Session.player.rigidbody.angularDrag + ", " + Count("Splash(Clone)") + " splash, " + Count("Ripple(Clone)") + " ripple");
+		Engine.Run(2.5f, Session.FrameLength);
+		Show("floating: " + Count("Ripple(Clone)") + " ripple");
 		Show("swam out");
 		Session.Drive(Scenes.ring, 5);
 		Show("swam into the ring");
@@ -143,6 +153,66 @@ public static class Program
 		Engine.Run(3, Session.FrameLength);
 		Show("back in the water: " + Session.player.animation.clipName + ", capsule along " + ((CapsuleCollider)Session.player.collider).direction);
 		Session.Say("action log: " + Scenes.actionLog.text.Replace("\n", " | "));
+	}
+
+	static int Count(string name)
+	{
+		int count = 0;
+		foreach (GameObject go in Engine.sceneObjects)
+		{
+			if (go.name == name)
+				count++;
+		}
+		return count;
+	}
+
+	static GameObject Find(string name)
+	{
+		foreach (GameObject go in Engine.sceneObjects)
+		{
+			if (go.name == name)
+				return go;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// The sunbather becomes a ragdoll; once it has settled, a touch kicks it, and later it goes.
+	/// </summary>
+	static void TouchSunbather()
+	{
+		Session.Drive(Scenes.sunbather, 10);
+		Engine.Frame(Session.FrameLength);
+		GameObject ragdoll = Find("Sunbather Ragdoll(Clone)");
+		Session.Say("sunbather replaced by its ragdoll at " + ragdoll.transform.position);
+		Engine.Run(1.5f, Session.FrameLength);
+		Session.Say("ragdoll settled at " + ragdoll.transform.position);
+		Session.Drive(ragdoll.transform.position, 0.5f, 5);
+		Engine.Run(0.3f, Session.FrameLength);
+		Session.Say("ragdoll kicked to " + ragdoll.transform.position);
+		Session.Drive(new Vector3(20, 0, 0), 1, 10);
+		Session.RunUntil(() => ragdoll == null, 15);
+		Session.Say("ragdoll " + (ragdoll == null ? "gone" : "still there"));
+	}
+
+	/// <summary>
+	/// Waits near the graveyard for the zombies.
+	/// </summary>
+	static void FightZombies()
+	{
+		Session.Drive(new Vector3(35, 0, 0), 1, 10);
+		Session.Face(new Vector3(60, 0, 0));
+		Session.Fight(40);
+		Show("fought the zombies: " + Count("Zombie(Clone)") + " about");
+	}
+
+	static void WatchMovers()
+	{
+		for (int i = 0; i < 3; i++)
+		{
+			Session.Say("spider at " + Scenes.spider.transform.position + ", seagull at " + Scenes.seagull.transform.position + ", kite at " + Scenes.kite.transform.position);
+			Engine.Run(2, Session.FrameLength);
+		}
 	}
 
 	/// <summary>

@@ -39,6 +39,15 @@ public static partial class Scenes
 	public static UILabel debugLabel;
 	public static DamageManager lifeguard;
 	public static GameObject sunbather;
+	public static ZombieSpawner zombieSpawner;
+	public static SpiderController spider;
+	public static GameObject seagull;
+	public static GameObject kite;
+	public static GameObject beachBall;
+	public static Renderer umbrella;
+	public static GameObject rateButton;
+	public static GameObject gameCenterButton;
+	public static GameObject proBadge;
 
 	/// <summary>
 	/// The second player prefab: the shark starts at sea instead of the goat on the beach.

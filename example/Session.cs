@@ -143,6 +143,32 @@ public static class Session
 		Engine.Frame(FrameLength);
 	}
 
+	/// <summary>
+	/// Faces each zombie that comes close and swings as it closes in, for the seconds.
+	/// </summary>
+	public static void Fight(float seconds)
+	{
+		for (float t = 0; t < seconds; t += 0.2f)
+		{
+			GameObject nearest = null;
+			float distance = 3;
+			foreach (GameObject go in Engine.sceneObjects)
+			{
+				if (go.name == "Zombie(Clone)" && go.GetComponent<DamageManager>().health > 0 && Vector3.Distance(go.transform.position, player.position) < distance)
+				{
+					nearest = go;
+					distance = Vector3.Distance(go.transform.position, player.position);
+				}
+			}
+			if (nearest != null && player.animation.clipName != "Attack")
+			{
+				Face(nearest.transform.position);
+				Press(Scenes.attackButton);
+			}
+			Engine.Run(0.2f, FrameLength);
+		}
+	}
+
 	public static void Press(EasyButton button)
 	{
 		Say("press " + button.name);

@@ -25,6 +25,7 @@ public class DespawnOnIdle : MonoBehaviour
 		{
 			Debug.Log("DespawnOnIdle > " + name + " removed");
 			Destroy(gameObject);
+			enabled = false;
 		}
 	}
 }

@@ -38,7 +38,7 @@ public class FloatInWater : MonoBehaviour
 		airDrag = rigidbody.drag;
 		airAngularDrag = rigidbody.angularDrag;
 		rippleGenerateTime = Time.time;
-		rippleGenerated = true;
+		rippleGenerated = false;
 	}
 	
 	void FixedUpdate ()

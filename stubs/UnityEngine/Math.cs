@@ -100,8 +100,13 @@ namespace UnityEngine
 			return a + (b - a) * t;
 		}
 
+		/// <summary>
+		/// 0 when either vector is zero, as in Unity.
+		/// </summary>
 		public static float Angle(Vector3 from, Vector3 to)
 		{
+			if (from.sqrMagnitude < 1e-10f || to.sqrMagnitude < 1e-10f)
+				return 0;
 			float d = Mathf.Clamp(Dot(from.normalized, to.normalized), -1, 1);
 			return (float)Math.Acos(d) * Mathf.Rad2Deg;
 		}
