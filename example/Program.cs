@@ -60,7 +60,15 @@ public static class Program
 
 		Session.Say("a new start of the game");
 		Session.Boot(prefs);
-		Session.Say("music label " + Scenes.musicLabel.text + ", high score " + PlayerPrefsExt.GetInt(PlayerPrefsExt.PrefKeys.Highscore));
+		Session.Say("music label " + Scenes.musicLabel.text + ", high score " + PlayerPrefsExt.GetInt(PlayerPrefsExt.PrefKeys.Highscore)
+			+ ", bonus button " + (Scenes.bonusButton.GetComponent<UIButton>().isEnabled ? "enabled" : "disabled") + "; " + Locked(Scenes.rocketButton) + ", " + Locked(Scenes.machineGunButton));
+
+		Session.Say("ads turned off");
+		GameRoot.Ads.disableAds = true;
+		int calls = AndroidJavaObject.calls.Count;
+		Session.Play(map);
+		GameRoot.Ads.ShowPauseGameAds();
+		Session.Say("calls to LeadBolt since: " + (AndroidJavaObject.calls.Count - calls));
 	}
 
 	/// <summary>
@@ -81,6 +89,33 @@ public static class Program
 		Session.Say("music label " + Scenes.musicLabel.text + ", prefs file " + File.ReadAllText(prefs));
 		Session.Click(Scenes.menu, "OnMusicPressed");
 		Session.Say("music label " + Scenes.musicLabel.text);
+		UseStore();
+	}
+
+	static string Locked(UnlockByStore button)
+	{
+		return button.name + (button.isLocked ? " locked" : " unlocked") + (button.showWhenUnlocked[0].activeSelf ? " (icon shown)" : " (lock shown)");
+	}
+
+	/// <summary>
+	/// The store's buttons, a purchase of the virtual item, a restore, and the ads beside the ones the
+	/// game shows itself.
+	/// </summary>
+	static void UseStore()
+	{
+		Session.Say("product list " + (GameRoot.Store.productListReady ? "ready" : "not ready") + "; " + Locked(Scenes.rocketButton) + ", " + Locked(Scenes.machineGunButton)
+			+ ", bonus button " + (Scenes.bonusButton.GetComponent<UIButton>().isEnabled ? "enabled" : "disabled"));
+		Session.Click(Scenes.rocketButton, "OnClick");
+		Session.Click(Scenes.machineGunButton, "OnClick");
+		Session.Say(Locked(Scenes.rocketButton) + ", " + Locked(Scenes.machineGunButton));
+		Session.Say("StoreManager.Purchase(Unlockable_MachineGun)");
+		GameRoot.Store.Purchase(StoreItemType.Unlockable_MachineGun);
+		Engine.Frame(Session.FrameLength);
+		Session.Say(Locked(Scenes.rocketButton) + ", " + Locked(Scenes.machineGunButton));
+		Session.Say("StoreManager.RestorePurchase()");
+		GameRoot.Store.RestorePurchase();
+		Session.Say("AdsManager.ShowPauseGameAds()");
+		GameRoot.Ads.ShowPauseGameAds();
 	}
 
 	static void Show(string what)

@@ -14,6 +14,9 @@ public static partial class Scenes
 	public static GameObject menuButtons;
 	public static GameObject proWarning;
 	public static UILabel musicLabel;
+	public static UnlockByStore rocketButton;
+	public static UnlockByStore machineGunButton;
+	public static UnlockByPref bonusButton;
 
 	public static GameState level;
 	public static EasyJoystick stick;
@@ -178,9 +181,29 @@ public static partial class Scenes
 		loadingLabel.SetActive(false);
 		menu.loadingLabel = loadingLabel;
 
+		rocketButton = StoreButton("Rocket Button", StoreItemType.Rocket);
+		machineGunButton = StoreButton("Machine Gun Button", StoreItemType.Unlockable_MachineGun);
+		GameObject bonus = Make("Bonus Button", menuButtons.transform);
+		bonus.AddComponent<UIButton>();
+		bonusButton = bonus.AddComponent<UnlockByPref>();
+		bonusButton.prefKey = PlayerPrefsExt.PrefKeys.Highscore;
+		bonusButton.minUnlockValue = 100;
+		bonusButton.showWhenLocked = new GameObject[] { Make("Bonus Lock", bonus.transform) };
+		bonusButton.showWhenUnlocked = new GameObject[] { Make("Bonus Badge", bonus.transform) };
+
 		proWarning = Label("ProWarning", "Get the full version?").gameObject;
 		proWarning.SetActive(false);
 		menu.proWarning = proWarning;
+	}
+
+	static UnlockByStore StoreButton(string name, StoreItemType item)
+	{
+		GameObject button = Make(name, menuButtons.transform);
+		UnlockByStore unlock = button.AddComponent<UnlockByStore>();
+		unlock.unlockingStoreItem = item;
+		unlock.showWhenLocked = new GameObject[] { Make(name + " Lock", button.transform) };
+		unlock.showWhenUnlocked = new GameObject[] { Make(name + " Icon", button.transform) };
+		return unlock;
 	}
 
 	#endregion

@@ -14,6 +14,10 @@ public static class Session
 	/// </summary>
 	public static void Boot(string prefsPath)
 	{
+		// A start of the game is a new process on the device, where the store's items begin unbought
+		// in memory; here the host clears what an earlier start left.
+		StoreItem.Rocket.isBought = false;
+		StoreItem.Unlockable_MachineGun.isBought = false;
 		Engine.Reset(prefsPath);
 		Scenes.Register();
 		Application.LoadLevel(0);
@@ -45,7 +49,7 @@ public static class Session
 	/// </summary>
 	public static void Click(Component target, string method)
 	{
-		Say("click " + method);
+		Say("click " + target.name + " " + method);
 		target.SendMessage(method);
 		Engine.Frame(FrameLength);
 	}
