@@ -152,7 +152,7 @@ public static partial class Scenes
 
 	static Achievement MakeAchievement(string displayName, Achievement.AchievementType type, ScoringObjectType kind, int count, PlayerPrefsExt.PrefKeys pref)
 	{
-		Achievement achievement = Make("Achievement " + type, root.transform).AddComponent<Achievement>();
+		Achievement achievement = Make(type.ToString(), root.transform).AddComponent<Achievement>();
 		achievement.type = type;
 		achievement.scoringObjects = new ScoringObjectType[] { kind };
 		achievement.count = count;

@@ -7,9 +7,14 @@ using Xunit;
 /// <summary>
 /// Each test starts from a fresh world with its own prefs file.
 /// </summary>
-public abstract class GameTest
+public abstract class GameTest : System.IDisposable
 {
 	protected readonly string prefs = Path.Combine(Path.GetTempPath(), "goat-test-" + System.Guid.NewGuid().ToString("N") + ".prefs");
+
+	public void Dispose()
+	{
+		File.Delete(prefs);
+	}
 
 	protected void Boot(bool shark = false)
 	{
