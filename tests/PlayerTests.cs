@@ -124,6 +124,9 @@ public class PlayerTests : GameTest
 		Session.player.GetComponent<SharkController>().Bite(Scenes.lifeguard);
 		Assert.Equal(10, Scenes.lifeguard.health);
 		Assert.Equal("Bite", Clip);
+
+		GameRoot.Game.ApplyDamage(Vector3.zero, GameManager.DamageType.GasTank);
+		Assert.True(Logged("AudioSource Shark(Clone) > play once Shark Hurt"));
 	}
 
 	[Fact]
