@@ -164,9 +164,9 @@ public static class Program
 
 		Session.Drive(new Vector3(-2, 0, 36), 1, 20);
 		Show("in the water: " + Session.player.animation.clipName + ", capsule along " + ((CapsuleCollider)Session.player.collider).direction
-			+ ", drag " + Session.player.rigidbody.drag + " and " + Session.player.rigidbody.angularDrag + ", " + Count("Splash(Clone)") + " splash, " + Count("Ripple(Clone)") + " ripple");
+			+ ", drag " + Session.player.rigidbody.drag + " and " + Session.player.rigidbody.angularDrag + ", " + Session.Named("Splash(Clone)").Count + " splash, " + Session.Named("Ripple(Clone)").Count + " ripple");
 		Engine.Run(2.5f, Session.FrameLength);
-		Show("floating: " + Count("Ripple(Clone)") + " ripple");
+		Show("floating: " + Session.Named("Ripple(Clone)").Count + " ripple");
 		Show("swam out");
 		Session.Drive(Scenes.ring, 5);
 		Show("swam into the ring");
@@ -190,27 +190,6 @@ public static class Program
 		Session.Say("action log: " + Scenes.actionLog.text.Replace("\n", " | "));
 	}
 
-	static int Count(string name)
-	{
-		int count = 0;
-		foreach (GameObject go in Engine.sceneObjects)
-		{
-			if (go.name == name)
-				count++;
-		}
-		return count;
-	}
-
-	static GameObject Find(string name)
-	{
-		foreach (GameObject go in Engine.sceneObjects)
-		{
-			if (go.name == name)
-				return go;
-		}
-		return null;
-	}
-
 	/// <summary>
 	/// The sunbather becomes a ragdoll; once it has settled, a touch kicks it, and later it goes.
 	/// </summary>
@@ -218,7 +197,7 @@ public static class Program
 	{
 		Session.Drive(Scenes.sunbather, 10);
 		Engine.Frame(Session.FrameLength);
-		GameObject ragdoll = Find("Sunbather Ragdoll(Clone)");
+		GameObject ragdoll = Session.Named("Sunbather Ragdoll(Clone)")[0];
 		Session.Say("sunbather replaced by its ragdoll at " + ragdoll.transform.position);
 		Engine.Run(1.5f, Session.FrameLength);
 		Session.Say("ragdoll settled at " + ragdoll.transform.position);
@@ -238,7 +217,7 @@ public static class Program
 		Session.Drive(new Vector3(35, 0, 0), 1, 10);
 		Session.Face(new Vector3(60, 0, 0));
 		Session.Fight(40);
-		Show("fought the zombies: " + Count("Zombie(Clone)") + " about");
+		Show("fought the zombies: " + Session.Named("Zombie(Clone)").Count + " about");
 	}
 
 	static void WatchMovers()

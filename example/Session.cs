@@ -2,6 +2,7 @@
 // with frames of a thirtieth of a second: clicks are sent to the buttons' methods, the stick is
 // pushed toward where the player wants to go.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class Session
@@ -148,6 +149,14 @@ public static class Session
 	}
 
 	/// <summary>
+	/// The scene's objects of that name.
+	/// </summary>
+	public static List<GameObject> Named(string name)
+	{
+		return new List<GameObject>(Engine.sceneObjects).FindAll(go => go.name == name);
+	}
+
+	/// <summary>
 	/// Faces each zombie that comes close and swings as it closes in, for the seconds.
 	/// </summary>
 	public static void Fight(float seconds)
@@ -156,9 +165,9 @@ public static class Session
 		{
 			GameObject nearest = null;
 			float distance = 3;
-			foreach (GameObject go in Engine.sceneObjects)
+			foreach (GameObject go in Named("Zombie(Clone)"))
 			{
-				if (go.name == "Zombie(Clone)" && go.GetComponent<DamageManager>().health > 0 && Vector3.Distance(go.transform.position, player.position) < distance)
+				if (go.GetComponent<DamageManager>().health > 0 && Vector3.Distance(go.transform.position, player.position) < distance)
 				{
 					nearest = go;
 					distance = Vector3.Distance(go.transform.position, player.position);

@@ -27,8 +27,7 @@ public class RoundTests : GameTest
 	[Fact]
 	public void NightLoadsTheBeachLevel()
 	{
-		Boot();
-		Session.Play(GameManager.MapType.Night);
+		Play(GameManager.MapType.Night);
 
 		Assert.Equal(Config.BeachLevelIndex, Application.loadedLevel);
 	}
@@ -36,8 +35,7 @@ public class RoundTests : GameTest
 	[Fact]
 	public void EnteringTheLevelSetsUpItsMapPlayerAndANewRound()
 	{
-		Boot();
-		Session.Play(GameManager.MapType.NightIce);
+		Play(GameManager.MapType.NightIce);
 
 		GameState.MapSpecficElements day = Scenes.level.mapSetup[0], night = Scenes.level.mapSetup[1];
 		Assert.All(night.elements, e => Assert.True(e.activeSelf));
@@ -62,8 +60,7 @@ public class RoundTests : GameTest
 	[Fact]
 	public void TheClockRunsOutEndsTheRoundSavesTheBeatenHighScoreAndPauses()
 	{
-		Boot();
-		Session.Play(GameManager.MapType.Daytime);
+		Play(GameManager.MapType.Daytime);
 		Session.Drive(Scenes.beachGoer, 5);
 		Engine.Run(60);
 		Assert.StartsWith("02:5", Scenes.timerLabel.text);
@@ -97,8 +94,7 @@ public class RoundTests : GameTest
 	[Fact]
 	public void RestartBeginsAFreshRoundAtNormalSpeedAndTheMenuComesBack()
 	{
-		Boot();
-		Session.Play(GameManager.MapType.Daytime);
+		Play(GameManager.MapType.Daytime);
 		Session.Drive(Scenes.beachGoer, 5);
 		RunOut();
 

@@ -3,12 +3,6 @@ using Xunit;
 
 public class ScoringTests : GameTest
 {
-	void PlayDaytime()
-	{
-		Boot();
-		Session.Play(GameManager.MapType.Daytime);
-	}
-
 	static ScoringObject Scoring(GameObject go)
 	{
 		return go.GetComponent<ScoringObject>();
@@ -17,7 +11,7 @@ public class ScoringTests : GameTest
 	[Fact]
 	public void WalkingIntoScoringThingsScoresStepsAndCompletesTheirAchievement()
 	{
-		PlayDaytime();
+		Play();
 		Session.Drive(Scenes.beachGoer, 5);
 
 		Assert.Equal(25, GameRoot.Game.score);
@@ -36,7 +30,7 @@ public class ScoringTests : GameTest
 	[Fact]
 	public void TheActionLogKeepsTheLastThreeHits()
 	{
-		PlayDaytime();
+		Play();
 		foreach (GameObject go in new GameObject[] { Scenes.ring, Scenes.boat, Scenes.whale, Scenes.beachGoer })
 			GameRoot.Game.HitScoringObject(Scoring(go));
 
@@ -46,7 +40,7 @@ public class ScoringTests : GameTest
 	[Fact]
 	public void OnlyAFastBodyNearThePlayerScoresForIt()
 	{
-		PlayDaytime();
+		Play();
 		GameObject crate = new GameObject("Crate");
 		crate.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
 		crate.AddComponent<Rigidbody>().useGravity = false;
@@ -64,7 +58,7 @@ public class ScoringTests : GameTest
 	[Fact]
 	public void AnAchievementCompletedInAnEarlierRoundComesBackCompleteAndStepsNoMore()
 	{
-		PlayDaytime();
+		Play();
 		Session.Drive(Scenes.beachGoer, 5);
 		Session.Drive(Scenes.otherBeachGoer, 5);
 
@@ -81,7 +75,7 @@ public class ScoringTests : GameTest
 	[Fact]
 	public void MarkAchievementCompleteFindsAnAchievementByEitherId()
 	{
-		PlayDaytime();
+		Play();
 		GameRoot.Game.MarkAchievementComplete("free.rings");
 		GameRoot.Game.MarkAchievementComplete("pro.boats");
 
@@ -94,7 +88,7 @@ public class ScoringTests : GameTest
 	[Fact]
 	public void HitsAfterTheEndScoreNothing()
 	{
-		PlayDaytime();
+		Play();
 		Session.RunUntil(() => GameRoot.Game.gameEnded, 250);
 
 		GameRoot.Game.HitScoringObject(Scoring(Scenes.whale));
@@ -105,7 +99,7 @@ public class ScoringTests : GameTest
 	[Fact]
 	public void TheGasTankTakesHealthKnocksThePlayerBackAndHurtsIt()
 	{
-		PlayDaytime();
+		Play();
 		Session.Drive(Scenes.gasTank, 8);
 		Vector3 tank = new Vector3(-5, 2.5f, -10);
 		float near = Vector3.Distance(tank, Session.player.position);
@@ -120,7 +114,7 @@ public class ScoringTests : GameTest
 	[Fact]
 	public void HealthAtZeroEndsTheRoundAtOnce()
 	{
-		PlayDaytime();
+		Play();
 		for (int i = 0; i < 10; i++)
 			GameRoot.Game.ApplyDamage(Vector3.zero, GameManager.DamageType.GasTank);
 		Engine.Frame(Session.FrameLength);
@@ -133,7 +127,7 @@ public class ScoringTests : GameTest
 	[Fact]
 	public void TheHudShowsTheRoundTheHighScoreAndTheFrameRate()
 	{
-		PlayDaytime();
+		Play();
 		Session.Drive(Scenes.beachGoer, 5);
 		Engine.Run(1);
 

@@ -5,16 +5,6 @@ using Xunit;
 
 public class WorldTests : GameTest
 {
-	static GameObject Find(string name)
-	{
-		foreach (GameObject go in Engine.sceneObjects)
-		{
-			if (go.name == name)
-				return go;
-		}
-		return null;
-	}
-
 	static int Spawned(string field)
 	{
 		object value = typeof(ZombieSpawner).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Scenes.zombieSpawner);
@@ -30,11 +20,11 @@ public class WorldTests : GameTest
 
 		Assert.Equal(1, body.drag);
 		Assert.Equal(1.5f, body.angularDrag);
-		Assert.NotNull(Find("Splash(Clone)"));
+		Assert.NotEmpty(Session.Named("Splash(Clone)"));
 		Assert.True(Logged("AudioSource > play Splash at"));
-		Assert.NotNull(Find("Ripple(Clone)"));
+		Assert.NotEmpty(Session.Named("Ripple(Clone)"));
 		Engine.Run(2.5f);
-		Assert.Null(Find("Ripple(Clone)"));
+		Assert.Empty(Session.Named("Ripple(Clone)"));
 		Assert.InRange(Session.player.position.y, 1.6f, 2.7f);
 
 		Session.Press(Scenes.jumpButton);
@@ -50,7 +40,7 @@ public class WorldTests : GameTest
 
 		Assert.True(GameRoot.Game.isPlayerInWater);
 		Assert.True(Logged("AudioSource > play Splash at"));
-		Assert.Null(Find("Splash(Clone)"));
+		Assert.Empty(Session.Named("Splash(Clone)"));
 	}
 
 	[Fact]
@@ -79,7 +69,7 @@ public class WorldTests : GameTest
 		Assert.True(Session.RunUntil(() => Spawned("spawnTotal") == 2, 20));
 		Scenes.zombieSpawner.spawnProbability = 0;
 
-		Find("Zombie(Clone)").GetComponent<DamageManager>().ApplyDamage(20);
+		Session.Named("Zombie(Clone)")[0].GetComponent<DamageManager>().ApplyDamage(20);
 		Assert.Equal(1, Spawned("spawnTotal"));
 		Assert.Equal(1, Spawned("zombies"));
 
@@ -109,7 +99,7 @@ public class WorldTests : GameTest
 		Play();
 		Session.Drive(Scenes.sunbather, 10);
 		Engine.Frame(Session.FrameLength);
-		GameObject ragdoll = Find("Sunbather Ragdoll(Clone)");
+		GameObject ragdoll = Session.Named("Sunbather Ragdoll(Clone)")[0];
 
 		Assert.True(Scenes.sunbather == null);
 		Assert.Equal("Sunbather Clothes", ragdoll.renderer.material.name);
@@ -131,7 +121,7 @@ public class WorldTests : GameTest
 		Engine.Frame(Session.FrameLength);
 
 		Assert.True(Scenes.lifeguard == null);
-		Assert.Single(new List<GameObject>(Engine.sceneObjects).FindAll(go => go.name == "Lifeguard Ragdoll(Clone)"));
+		Assert.Single(Session.Named("Lifeguard Ragdoll(Clone)"));
 	}
 
 	[Fact]

@@ -233,9 +233,7 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		private const float Friction = 0.6f;
 
-		private static HashSet<long> touching = new HashSet<long>();
-		private static Dictionary<long, Collider[]> pairs = new Dictionary<long, Collider[]>();
-		private static readonly Dictionary<Collider, int> ids = new Dictionary<Collider, int>();
+		private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
 		private static List<Collider> Active()
 		{
@@ -257,8 +255,6 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			touching.Clear();
-			pairs.Clear();
-			ids.Clear();
 		}
 
 		private static bool InMask(Collider c, int layerMask)
@@ -378,8 +374,8 @@ namespace UnityEngine
 				body.stepStart = body.transform.position;
 			}
 
-			HashSet<long> now = new HashSet<long>();
-			List<Collider[]> entered = new List<Collider[]>();
+			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+			List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
 			for (int i = 0; i < colliders.Count; i++)
 			{
 				for (int j = i + 1; j < colliders.Count; j++)
@@ -388,58 +384,36 @@ namespace UnityEngine
 					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
 					if ((ra == null && rb == null) || ReferenceEquals(ra, rb) || !Overlap(a.bounds, b.bounds, 0.001f))
 						continue;
-					long key = Key(a, b);
-					now.Add(key);
-					pairs[key] = new Collider[] { a, b };
-					if (!touching.Contains(key))
-						entered.Add(pairs[key]);
+					now.Add((a, b));
+					if (!touching.Contains((a, b)))
+						entered.Add((a, b));
 				}
 			}
-			List<Collider[]> left = new List<Collider[]>();
-			foreach (long key in touching)
-			{
-				if (!now.Contains(key))
-					left.Add(pairs[key]);
-			}
+			touching.ExceptWith(now);
+			HashSet<(Collider, Collider)> left = touching;
 			touching = now;
 
-			foreach (Collider[] pair in entered)
+			foreach ((Collider a, Collider b) in entered)
 			{
-				if (pair[0].isTrigger || pair[1].isTrigger)
+				if (a.isTrigger || b.isTrigger)
 				{
-					Tell(pair[0].gameObject, "OnTriggerEnter", pair[1]);
-					Tell(pair[1].gameObject, "OnTriggerEnter", pair[0]);
+					Tell(a.gameObject, "OnTriggerEnter", b);
+					Tell(b.gameObject, "OnTriggerEnter", a);
 				}
 				else
 				{
-					Tell(pair[0].gameObject, "OnCollisionEnter", Contact(pair[0], pair[1]));
-					Tell(pair[1].gameObject, "OnCollisionEnter", Contact(pair[1], pair[0]));
+					Tell(a.gameObject, "OnCollisionEnter", Contact(a, b));
+					Tell(b.gameObject, "OnCollisionEnter", Contact(b, a));
 				}
 			}
-			foreach (Collider[] pair in left)
+			foreach ((Collider a, Collider b) in left)
 			{
-				if (pair[0].isTrigger || pair[1].isTrigger)
+				if (a.isTrigger || b.isTrigger)
 				{
-					Tell(pair[0].gameObject, "OnTriggerExit", pair[1]);
-					Tell(pair[1].gameObject, "OnTriggerExit", pair[0]);
+					Tell(a.gameObject, "OnTriggerExit", b);
+					Tell(b.gameObject, "OnTriggerExit", a);
 				}
 			}
-		}
-
-		private static long Key(Collider a, Collider b)
-		{
-			return ((long)Id(a) << 32) | (uint)Id(b);
-		}
-
-		private static int Id(Collider c)
-		{
-			int id;
-			if (!ids.TryGetValue(c, out id))
-			{
-				id = ids.Count + 1;
-				ids[c] = id;
-			}
-			return id;
 		}
 
 		/// <summary>

@@ -74,7 +74,7 @@ namespace UnityEngine
 		internal static GameObject CloneTree(GameObject original, Vector3 position, Quaternion rotation)
 		{
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-			List<GameObject> made = new List<GameObject>();
+			List<KeyValuePair<GameObject, GameObject>> made = new List<KeyValuePair<GameObject, GameObject>>();
 			GameObject root = MakeCopies(original, map, made);
 			root.name = original.name + "(Clone)";
 
@@ -88,17 +88,16 @@ namespace UnityEngine
 			}
 
 			Vector3 offset = position - original.transform.position;
-			foreach (GameObject go in made)
+			foreach (KeyValuePair<GameObject, GameObject> pair in made)
 			{
-				GameObject from = (GameObject)Find(map, go);
-				go.transform.position = from.transform.position + offset;
-				go.transform.rotation = from.transform.rotation;
+				pair.Value.transform.position = pair.Key.transform.position + offset;
+				pair.Value.transform.rotation = pair.Key.transform.rotation;
 			}
 			root.transform.rotation = rotation;
 
-			foreach (GameObject go in made)
+			foreach (KeyValuePair<GameObject, GameObject> pair in made)
 			{
-				foreach (Component component in go.components.ToArray())
+				foreach (Component component in pair.Value.components.ToArray())
 				{
 					if (component is MonoBehaviour)
 						Engine.Activate((MonoBehaviour)component);
@@ -107,17 +106,7 @@ namespace UnityEngine
 			return root;
 		}
 
-		private static Object Find(Dictionary<Object, Object> map, GameObject copy)
-		{
-			foreach (KeyValuePair<Object, Object> pair in map)
-			{
-				if (ReferenceEquals(pair.Value, copy))
-					return pair.Key;
-			}
-			return null;
-		}
-
-		private static GameObject MakeCopies(GameObject original, Dictionary<Object, Object> map, List<GameObject> made)
+		private static GameObject MakeCopies(GameObject original, Dictionary<Object, Object> map, List<KeyValuePair<GameObject, GameObject>> made)
 		{
 			GameObject copy = new GameObject(original.name);
 			copy.tag = original.tag;
@@ -126,7 +115,7 @@ namespace UnityEngine
 				copy.SetActive(false);
 			map[original] = copy;
 			map[original.transform] = copy.transform;
-			made.Add(copy);
+			made.Add(new KeyValuePair<GameObject, GameObject>(original, copy));
 			foreach (Component component in original.components)
 			{
 				if (component is Transform)
