@@ -167,7 +167,6 @@ public static class Program
 			+ ", drag " + Session.player.rigidbody.drag + " and " + Session.player.rigidbody.angularDrag + ", " + Session.Named("Splash(Clone)").Count + " splash, " + Session.Named("Ripple(Clone)").Count + " ripple");
 		Engine.Run(2.5f, Session.FrameLength);
 		Show("floating: " + Session.Named("Ripple(Clone)").Count + " ripple");
-		Show("swam out");
 		Session.Drive(Scenes.ring, 5);
 		Show("swam into the ring");
 		Session.Drive(Scenes.boat, 8);
