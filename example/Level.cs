@@ -252,13 +252,13 @@ public static partial class Scenes
 
 	#region player prefabs
 
-	static GameObject PlayerBody(string name, out FloatInWater floater)
+	static GameObject PlayerBody(string name)
 	{
 		GameObject player = Engine.Template(name);
 		player.tag = Config.PlayerTag;
 		player.layer = PlayerLayer;
 		player.AddComponent<Rigidbody>();
-		floater = player.AddComponent<FloatInWater>();
+		FloatInWater floater = player.AddComponent<FloatInWater>();
 		floater.waterLevel = Config.WaterLevel;
 		Set(floater, "rippleEffectPrefab", Effect("Ripple"));
 		floater.rippleEffectInWater = true;
@@ -271,8 +271,7 @@ public static partial class Scenes
 
 	static GameObject GoatPrefab()
 	{
-		FloatInWater floater;
-		GameObject goat = PlayerBody("Goat", out floater);
+		GameObject goat = PlayerBody("Goat");
 		CapsuleCollider capsule = goat.AddComponent<CapsuleCollider>();
 		capsule.center = new Vector3(0, 0.395f, 0);
 		capsule.radius = 0.3f;
@@ -306,8 +305,7 @@ public static partial class Scenes
 
 	static GameObject SharkPrefab()
 	{
-		FloatInWater floater;
-		GameObject shark = PlayerBody("Shark", out floater);
+		GameObject shark = PlayerBody("Shark");
 		CapsuleCollider capsule = shark.AddComponent<CapsuleCollider>();
 		capsule.radius = 0.4f;
 		capsule.height = 2;

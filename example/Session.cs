@@ -10,10 +10,10 @@ public static class Session
 	public const float FrameLength = 1f / 30f;
 
 	/// <summary>
-	/// A fresh world reading its prefs from the file, with the example's scenes; scene 0 loads and the
-	/// frames run until the menu is the state.
+	/// A fresh world reading its prefs from the file, with the example's scenes; scene 0 loads in the
+	/// first frame.
 	/// </summary>
-	public static void Boot(string prefsPath)
+	public static void Start(string prefsPath)
 	{
 		// A start of the game is a new process on the device, where the store's items begin unbought
 		// in memory; here the host clears what an earlier start left.
@@ -23,6 +23,14 @@ public static class Session
 		Scenes.Register();
 		Application.LoadLevel(0);
 		Engine.Frame(FrameLength);
+	}
+
+	/// <summary>
+	/// Starts the game and runs the frames until the menu is the state.
+	/// </summary>
+	public static void Boot(string prefsPath)
+	{
+		Start(prefsPath);
 		RunUntil(() => Scenes.menu != null && Scenes.menu.isActive, 10);
 	}
 

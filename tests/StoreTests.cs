@@ -95,10 +95,7 @@ public class StoreTests : GameTest
 	[Fact]
 	public void DisabledAdsShowNoStartupAd()
 	{
-		Engine.Reset(prefs);
-		Scenes.Register();
-		Application.LoadLevel(0);
-		Engine.Frame(Session.FrameLength);
+		Session.Start(prefs);
 		GameRoot.Ads.disableAds = true;
 
 		Engine.Run(4);

@@ -163,7 +163,7 @@ namespace UnityEngine
 					dictionary[entry.Key] = Copy(entry.Value, map);
 				return dictionary;
 			}
-			if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && !(value is Delegate) && !(value is string))
+			if (IsSerializableClass(type))
 			{
 				object clone = Activator.CreateInstance(type, true);
 				for (Type t = type; t != typeof(object); t = t.BaseType)
