@@ -242,6 +242,8 @@ public static class Program
 		Session.Press(Scenes.jumpButton);
 		Engine.Run(0.5f, Session.FrameLength);
 		Show("water jump: " + Session.player.animation.clipName);
+		Engine.Run(3, Session.FrameLength);
+		Show("back in the water: " + Session.player.animation.clipName);
 		Session.Hold(new Vector2(0, 1), 0.5f);
 		Show("swam on: " + Session.player.animation.clipName);
 		Session.Press(Scenes.attackButton);

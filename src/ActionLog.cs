@@ -46,7 +46,7 @@ public class ActionLog : MonoBehaviour
 		}
 	}
 
-	void OnDisable()
+	void OnDestroy()
 	{
 		if (GameRoot.instance != null)
 		{

@@ -37,4 +37,9 @@ public class BindPrefInt : MonoBehaviour {
 		// A key that was never saved shows as 0.
 		label.text = string.Format(textFormat, PlayerPrefsExt.GetInt(bindedKey, 0));
 	}
+
+	void OnDestroy()
+	{
+		PlayerPrefsExt.onPrefChanged -= HandleonPrefChanged;
+	}
 }

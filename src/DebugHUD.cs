@@ -44,6 +44,7 @@ public class DebugHUD : MonoBehaviour {
 		if(_output == null)
 		{
 			Debug.LogError("DebugHUD > GuiText component not found");
+			_instance = null;
 			gameObject.SetActive(false);
 			return;
 		}

@@ -285,6 +285,9 @@ public class GoatController : MonoBehaviour {
 				DoIdle();
 			}
 			break;
+		default:
+			waterMoveEffect.Pause();
+			break;
 		};
 			
 
@@ -405,8 +408,9 @@ public class GoatController : MonoBehaviour {
 			if(hitEffectPrefab!=null){
 				GameObject effect=(GameObject)Instantiate(hitEffectPrefab,GetHitPoint(victim.collider),Quaternion.identity);
 				GameObject.Destroy(effect.gameObject,2);
-
-				collider.rigidbody.AddForce(transform.forward*pushPower,ForceMode.Force);
+			}
+			if(victim.rigidbody!=null){
+				victim.rigidbody.AddForce(transform.forward*pushPower,ForceMode.Force);
 			}
 
 		}

@@ -22,7 +22,7 @@ public class HUDFPS : MonoBehaviour
     {
 		timeleft -= Time.deltaTime; 
 		// Scaled by timeScale, so a paused game (scale 0) reports 0 FPS.
-		accum += Time.timeScale/Time.deltaTime; 
+		accum += Time.deltaTime > 0 ? Time.timeScale/Time.deltaTime : 0; 
 		++frames; 
 		
 		// Interval ended - update GUI text and start new interval 

@@ -30,7 +30,7 @@ public class MusicButton : MonoBehaviour
 		}
 	}
 
-	void OnDisable()
+	void OnDestroy()
 	{
 		PlayerPrefsExt.onPrefChanged -= HandleonPrefChanged;
 	}

@@ -15,7 +15,7 @@ public class RagdollInteraction : MonoBehaviour {
 
 	private bool allowInteraction;
 	private Vector3 lastPosition;
-	private int calculationAmount;
+	private int calculationAmount = MeasuresTillSleep;
 	private float despawnTimeCheck;
 	public float despawnTimeout=5;
 

@@ -274,6 +274,17 @@ public class SharkController : MonoBehaviour {
 		{
 		case BehaviourPattern.Idle:
 			break;
+		case BehaviourPattern.WaterJump:
+			jumpProgress += Time.fixedDeltaTime;
+			if (jumpProgress > waterJumpDelay && jumpProgress <= waterJumpForceTime)
+			{
+				rigidbody.AddForce(Vector3.up * waterJumpSpeed, ForceMode.Acceleration);
+			}
+			if (jumpProgress >= waterJumpTime)
+			{
+				DoIdle();
+			}
+			break;
 		case BehaviourPattern.Attack:
 			jumpProgress += Time.fixedDeltaTime;
 

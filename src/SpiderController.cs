@@ -22,6 +22,8 @@ public class SpiderController : MonoBehaviour {
 		{
 			Debug.LogWarning("SpiderController > need at least 2 points to play");
 			Destroy(gameObject);
+			enabled = false;
+			return;
 		}
 		
 		targetPoint = walkPoints[targetPointIndex];
@@ -53,9 +55,9 @@ public class SpiderController : MonoBehaviour {
 			
 			
 			float dist = Vector3.Distance(transform.position, targetPoint.position);
-			// The arrival radius is one fixed step of travel, so a target is not overshot and then
-			// circled.
-			if(dist < walkSpeed * Time.fixedDeltaTime)
+			// The arrival radius is this frame's step of travel, so a target is not overshot and
+			// then circled.
+			if(dist < walkSpeed * Time.deltaTime)
 			{
 				
 				targetPointIndex++;

@@ -202,7 +202,7 @@ public class ZombieAI : MonoBehaviour {
     IEnumerator ApplyDamageLater(float delay)
     {
         yield return new WaitForSeconds(delay);
-        if (GameRoot.instance != null)
+        if (GameRoot.instance != null && pattern != BehaviourPattern.Death)
         {
             var distance = Vector3.Distance(Player.position, transform.position);
             // The 1.5 factor gives slack for a player who stepped back during the wind-up, e.g.

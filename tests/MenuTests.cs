@@ -36,6 +36,8 @@ public class MenuTests : GameTest
 	{
 		Boot();
 		Assert.Equal("MUSIC: ON", Scenes.musicLabel.text);
+		Scenes.musicLabel.gameObject.SetActive(false);
+		Scenes.musicLabel.gameObject.SetActive(true);
 
 		Session.Click(Scenes.menu, "OnMusicPressed");
 

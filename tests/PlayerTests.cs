@@ -91,12 +91,15 @@ public class PlayerTests : GameTest
 		DamageManager behind = Target(new Vector3(0, 2.9f, -20.5f));
 		DamageManager near = Target(new Vector3(0.3f, 2.9f, -19.3f));
 		DamageManager far = Target(new Vector3(0, 2.9f, -19));
+		Rigidbody pushed = near.gameObject.AddComponent<Rigidbody>();
+		pushed.useGravity = false;
 
 		Session.Press(Scenes.attackButton);
 		Engine.Run(1);
 
 		Assert.Equal(20, behind.health);
 		Assert.Equal(10, near.health);
+		Assert.True(pushed.velocity.z > 0);
 		Assert.Equal(20, far.health);
 	}
 
@@ -112,8 +115,13 @@ public class PlayerTests : GameTest
 		Assert.InRange(Session.player.eulerAngles.y, 50, 70);
 		Scenes.stick.Release();
 
+		float surface = Session.player.position.y;
 		Session.Press(Scenes.jumpButton);
 		Assert.Equal("WaterJump", Clip);
+		Engine.Run(0.5f);
+		Assert.True(Session.player.position.y > surface + 1);
+		Engine.Run(3);
+		Assert.Equal("Idle", Clip);
 		Session.Hold(new Vector2(0, 1), 0.5f);
 		Session.Press(Scenes.attackButton);
 		Engine.Run(0.4f);

@@ -138,6 +138,11 @@ public class ScoringTests : GameTest
 		Assert.Equal("Best: 0", Scenes.bestLabel.text);
 		PlayerPrefsExt.SetInt(PlayerPrefsExt.PrefKeys.Highscore, 77);
 		Assert.Equal("Best: 77", Scenes.bestLabel.text);
+		UILabel best = Scenes.bestLabel;
+		Session.Click(Scenes.level, "OnReturnToMenu");
+		Assert.True(Session.RunUntil(() => Scenes.menu.isActive, 5));
+		PlayerPrefsExt.SetInt(PlayerPrefsExt.PrefKeys.Highscore, 90);
+		Assert.Equal("Best: 77", best.text);
 
 		Assert.Contains("30.00 FPS", Scenes.debugLabel.text);
 		DebugHUD.Log("note", "hello");

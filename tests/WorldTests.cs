@@ -94,6 +94,20 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
+	public void AZombieKilledInItsSwingDoesNoHarm()
+	{
+		Play();
+		GameObject zombie = (GameObject)Object.Instantiate(Scenes.zombieSpawner.zombiePrefab, new Vector3(0, 2.5f, -19.2f), Quaternion.identity);
+		Assert.True(Session.RunUntil(() => zombie.animation.IsPlaying("Zombie Swipe"), 2));
+
+		zombie.GetComponent<DamageManager>().ApplyDamage(20);
+		Engine.Run(0.6f);
+
+		Assert.False(Logged("Zombie > attack"));
+		Assert.Equal(100, GameRoot.Game.health);
+	}
+
+	[Fact]
 	public void TouchingTheSunbatherMakesARagdollThatKicksOnceSettledThenGoes()
 	{
 		Play();
@@ -110,6 +124,17 @@ public class WorldTests : GameTest
 		Engine.Run(0.3f);
 		Assert.True(ragdoll.transform.position.y > settled + 0.5f);
 		Assert.True(Session.RunUntil(() => ragdoll == null, 15));
+	}
+
+	[Fact]
+	public void ARagdollPieceStillFromItsFirstFrameSettlesAndGoes()
+	{
+		Boot();
+		GameObject piece = new GameObject("Piece");
+		piece.AddComponent<Rigidbody>().isKinematic = true;
+		piece.AddComponent<RagdollInteraction>().despawnTimeout = 1;
+
+		Assert.True(Session.RunUntil(() => piece == null, 3));
 	}
 
 	[Fact]
