@@ -66,7 +66,7 @@ public class StoreManager : MonoBehaviour
         StoreKitManager.OnProductListReady += HandleOnProductListReady;
         StoreKitManager.OnProductListFailed += HandleOnProductListFailed;
 
-        StartCoroutine(RequrestProductsList());
+        StartCoroutine(RequestProductsList());
     }
 
     private void HandleOnProductListFailed()
@@ -83,7 +83,7 @@ public class StoreManager : MonoBehaviour
         productListReady = true;
     }
 
-    IEnumerator RequrestProductsList()
+    IEnumerator RequestProductsList()
     {
         yield return new WaitForFixedUpdate();
         Debug.Log("StoreHelper > requesting products...");
