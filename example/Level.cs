@@ -264,7 +264,7 @@ public static partial class Scenes
 		floater.rippleEffectInWater = true;
 		player.AddComponent<Player>();
 		player.AddComponent<AudioSource>();
-		player.AddComponent<PlayerBeeMee>().clips = new AudioClip[] { new AudioClip(name + " Hurt", 0.5f) };
+		player.AddComponent<PlayerHurtSound>().clips = new AudioClip[] { new AudioClip(name + " Hurt", 0.5f) };
 		player.AddComponent<ParticleSystem>();
 		return player;
 	}

@@ -94,9 +94,9 @@ public class GoatController : MonoBehaviour {
 	
 	void HandleonHealthDecrease (int decrease, int total)
 	{
-		PlayerBeeMee player=GetComponent<PlayerBeeMee>();
-		if(player!=null){
-			player.PlaySound();
+		PlayerHurtSound hurtSound=GetComponent<PlayerHurtSound>();
+		if(hurtSound!=null){
+			hurtSound.PlaySound();
 		}
 	}
 

@@ -91,10 +91,10 @@ public class SharkController : MonoBehaviour {
 
 	private void HandleonHealthDecrease(int decrease, int total)
 	{
-		PlayerBeeMee BeeBehavior = GetComponent<PlayerBeeMee>();
-		if (BeeBehavior != null)
+		PlayerHurtSound hurtSound = GetComponent<PlayerHurtSound>();
+		if (hurtSound != null)
 		{
-			BeeBehavior.PlaySound();
+			hurtSound.PlaySound();
 		}
 	}
 

@@ -4,7 +4,7 @@ using UnityEngine;
 /// The player's hurt sound.
 /// </summary>
 [RequireComponent(typeof(AudioSource))]
-public class PlayerBeeMee : MonoBehaviour
+public class PlayerHurtSound : MonoBehaviour
 {
 	public AudioClip[] clips;
 
