@@ -70,9 +70,9 @@ public class DebugHUD : MonoBehaviour {
 		
 		string result = string.Empty;
 		// Hashtable order is not defined, so lines may appear in any order.
-		foreach(string cat in _instance._debugCategories.Values)
+		foreach(string line in _instance._debugCategories.Values)
 		{
-			result += cat + "\n";
+			result += line + "\n";
 		}
 		
 		_instance._output.text = result;

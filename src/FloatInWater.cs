@@ -6,7 +6,7 @@ public class FloatInWater : MonoBehaviour
 {
 	public delegate void FloatDelegate ();
 
-	public event FloatDelegate onStartFloaing;
+	public event FloatDelegate onStartFloating;
 	public event FloatDelegate onEndFloating;
 	
 	public bool isInWater { get; private set; }
@@ -90,8 +90,8 @@ public class FloatInWater : MonoBehaviour
 		rigidbody.drag = 1f;
 		rigidbody.angularDrag = 1.5f;
 		
-		if (onStartFloaing != null) {
-			onStartFloaing();
+		if (onStartFloating != null) {
+			onStartFloating();
 		}
 
 		if (rippleEffectInWater)

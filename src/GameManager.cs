@@ -37,7 +37,7 @@ public class GameManager : MonoBehaviour
 
     public int health { get; private set; }
 
-    public delegate void GameEndDelegate(int fintalScore);
+    public delegate void GameEndDelegate(int finalScore);
 
     public event GameEndDelegate onGameEnd;
 

@@ -55,7 +55,7 @@ public class GoatController : MonoBehaviour {
 	
 	void Start () {
 		floater=GetComponent<FloatInWater>();
-		floater.onStartFloaing+=OnStartFloating;
+		floater.onStartFloating+=OnStartFloating;
 		floater.onEndFloating+=OnEndFloating;
 		pattern=BehaviourPattern.Idle;
 		waterMoveEffect.Pause();
@@ -240,7 +240,7 @@ public class GoatController : MonoBehaviour {
 		EasyJoystick.On_JoystickMoveEnd-=On_JoystickMoveEnd;
 		EasyButton.On_ButtonDown-=HandleOn_ButtonDown;
 		EasyButton.On_ButtonUp-=HandleOn_ButtonUp;
-		floater.onStartFloaing-=OnStartFloating;
+		floater.onStartFloating-=OnStartFloating;
 		floater.onEndFloating-=OnEndFloating;
 	}
 	Vector2 movement=Vector2.zero;
@@ -359,7 +359,7 @@ public class GoatController : MonoBehaviour {
 	DamageManager FilterBestVictim(Collider[] colliders){
 		Vector3 ourCenter=transform.collider.bounds.center;
 		DamageManager bestVictim=null;
-		float sawDist=float.PositiveInfinity;
+		float minDist=float.PositiveInfinity;
 		foreach(Collider col in colliders){
 			Vector3 hitPoint=GetHitPoint(col);
 			float dot=Vector3.Dot(transform.forward,(hitPoint-ourCenter).normalized);
@@ -375,9 +375,9 @@ public class GoatController : MonoBehaviour {
 
 			
 			float dist=Vector3.Distance(hitPoint,ourCenter);
-			if(dist<sawDist){
+			if(dist<minDist){
 				bestVictim=victim;
-				sawDist=dist;
+				minDist=dist;
 			}
 		}
 		return bestVictim;

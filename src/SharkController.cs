@@ -60,7 +60,7 @@ public class SharkController : MonoBehaviour {
 	void Start()
 	{
 		floater = GetComponent<FloatInWater>();
-		floater.onStartFloaing += OnStartFloating;
+		floater.onStartFloating += OnStartFloating;
 		floater.onEndFloating += OnEndFloating;
 
 		pattern = BehaviourPattern.Idle;
@@ -264,7 +264,7 @@ public class SharkController : MonoBehaviour {
 		EasyButton.On_ButtonDown -= HandleOn_ButtonDown;
 		EasyButton.On_ButtonUp -= HandleOn_ButtonUp;
 
-		floater.onStartFloaing -= OnStartFloating;
+		floater.onStartFloating -= OnStartFloating;
 		floater.onEndFloating -= OnEndFloating;
 	}
 

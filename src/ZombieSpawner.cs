@@ -94,7 +94,7 @@ public class ZombieSpawner : MonoBehaviour {
     void Despawn()
     {
         var playerPos = Player.position;
-        var indicesToRemove = new List<GameObject>();
+        var zombiesToRemove = new List<GameObject>();
         // Matches are collected first because removing from zombies while indexing it would skip
         // entries.
         for (var i = 0; i < spawnTotal; i++)
@@ -104,21 +104,21 @@ public class ZombieSpawner : MonoBehaviour {
             // on each check.
             if (Random.value < despawnProbability && Vector3.Distance(playerPos, zombie.transform.position) >= despawnDistance)
             {
-                indicesToRemove.Add(zombie);
+                zombiesToRemove.Add(zombie);
             }
         }
 
-        var indL = indicesToRemove.Count;
-        for (var i = 0; i < indL; i++)
+        var removeCount = zombiesToRemove.Count;
+        for (var i = 0; i < removeCount; i++)
         {
-            var idx = indicesToRemove[i];
-            var dm = idx.GetComponent<DamageManager>();
+            var zombie = zombiesToRemove[i];
+            var dm = zombie.GetComponent<DamageManager>();
             if (dm != null)
             {
                 dm.onDeath -= HandleonDeath;
             }
-            zombies.Remove(idx);
-            Destroy(idx);
+            zombies.Remove(zombie);
+            Destroy(zombie);
             spawnTotal--;
         }
     }
