@@ -11,7 +11,7 @@ public class ExplodeOnTouch : MonoBehaviour
 	void OnCollisionEnter (Collision collision)
 	{
 		// Only objects tagged Player set it off.
-		if (collision.gameObject.CompareTag("Player")) // affected by explosion
+		if (collision.gameObject.CompareTag(Config.PlayerTag)) // affected by explosion
 		{
 			if (effect != null)
 			{

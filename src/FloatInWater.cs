@@ -14,7 +14,7 @@ public class FloatInWater : MonoBehaviour
 	private const float rippleLifetime = 2f;
 	private const float idleRippleProbability = 0.001f;
 	
-	public float waterLevel = 2.1f;
+	public float waterLevel = Config.WaterLevel;
 	public float floatHeight = 0.5f;
 	public Vector3 buoyancyCenterOffset = Vector3.zero;
 	public float bounceDamp = 0.5f;
@@ -87,8 +87,8 @@ public class FloatInWater : MonoBehaviour
 	{
 		isInWater = true;
 
-		rigidbody.drag = 1f;
-		rigidbody.angularDrag = 1.5f;
+		rigidbody.drag = Config.WaterDrag;
+		rigidbody.angularDrag = Config.WaterAngularDrag;
 		
 		if (onStartFloating != null) {
 			onStartFloating();
@@ -102,7 +102,7 @@ public class FloatInWater : MonoBehaviour
 
 	void OnCollisionEnter (Collision collision)
 	{
-		if (collision.gameObject.tag == "WaterVolume")
+		if (collision.gameObject.tag == Config.WaterTag)
 		{
 			GenerateRipples();
 		}

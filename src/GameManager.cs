@@ -101,8 +101,8 @@ public class GameManager : MonoBehaviour
         gameStarted = true;
         gameEnded = false;
         // Each round lasts 240 seconds and starts with 100 health.
-        timeLeft = 240;
-        health = 100;
+        timeLeft = Config.GameplayTimer;
+        health = Config.PlayerHealthAmount;
         score = 0;
         foreach (var achievement in achievements)
         {
@@ -197,7 +197,7 @@ public class GameManager : MonoBehaviour
             onHealthDecrease(hit, health);
         }
         // Knocks the player directly away from the damage source with an impulse of 5.
-        GameRoot.Player.rigidbody.AddForce((GameRoot.Player.position - from).normalized * 5, ForceMode.Impulse);
+        GameRoot.Player.rigidbody.AddForce((GameRoot.Player.position - from).normalized * Config.PlayerHitPower, ForceMode.Impulse);
     }
 
     public void MarkAchievementComplete(string achievementId)

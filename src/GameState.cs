@@ -52,7 +52,7 @@ public class GameState : StateBase
 
     private void Awake()
     {
-		waterVolume = GameObject.FindGameObjectWithTag("WaterVolume");
+		waterVolume = GameObject.FindGameObjectWithTag(Config.WaterTag);
 		
 		foreach (MapSpecficElements mapElements in mapSetup)
 		{
@@ -188,7 +188,7 @@ public class GameState : StateBase
 
     public void OnReturnToMenu()
     {
-        Application.LoadLevel(1);
+        Application.LoadLevel(Config.MenuLevelIndex);
     }
 
     public int highScore
@@ -220,7 +220,7 @@ public class GameState : StateBase
 
     public int health {
         get {
-            return (GameRoot.instance != null ? GameRoot.Game.health : 100);
+            return (GameRoot.instance != null ? GameRoot.Game.health : Config.PlayerHealthAmount);
         }
         set {
         }

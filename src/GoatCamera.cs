@@ -27,7 +27,7 @@ public class GoatCamera : MonoBehaviour
 		// If no player is found, the camera disables itself.
 		if (target == null && Application.isPlaying)
 		{
-			GameObject player = GameObject.FindGameObjectWithTag("Player");
+			GameObject player = GameObject.FindGameObjectWithTag(Config.PlayerTag);
 			if (player != null)
 			{
 				target = player.transform;

@@ -34,12 +34,12 @@ public class MenuState : StateBase {
 
         if(GameRoot.Game.selectedMap == GameManager.MapType.Daytime || GameRoot.Game.selectedMap == GameManager.MapType.Night)
         {
-            Application.LoadLevel(2);
+            Application.LoadLevel(Config.BeachLevelIndex);
         }
 
         else
         {
-            Application.LoadLevel(3);
+            Application.LoadLevel(Config.IceLevelIndex);
         }
     }
 
@@ -47,7 +47,7 @@ public class MenuState : StateBase {
     {
         Debug.Log("MenuState > go pro pressed");
 
-        Application.OpenURL("http://google.com");
+        Application.OpenURL(Config.ProVersionUrl);
     }
 
     public void OnHighscorePressed()
@@ -91,7 +91,7 @@ public class MenuState : StateBase {
 
     public void GoPro()
     {
-        Application.OpenURL("http://google.com");
+        Application.OpenURL(Config.ProVersionUrl);
     }
 
     public void CloseProWarning()

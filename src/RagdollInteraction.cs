@@ -61,12 +61,12 @@ public class RagdollInteraction : MonoBehaviour {
 			return;
 		}
 
-		if (other.tag == "Player"){
+		if (other.tag == Config.PlayerTag){
 			// A player touch kicks the piece and requires it to settle again before the next touch
 			// or despawn.
 			allowInteraction = false;
 
-			Vector3 pushForce=Vector3.up*50+other.transform.forward*50;
+			Vector3 pushForce=Vector3.up*Config.RagdollOffTheGroundPower+other.transform.forward*Config.RagdollPushPower;
 			rigidbody.AddForce(pushForce,ForceMode.Impulse);
 		}
 	}

@@ -37,7 +37,7 @@ public class ReplaceByRagdoll : MonoBehaviour {
 			return;
 		}
 
-		if (other.gameObject.tag=="Player" || 
+		if (other.gameObject.tag==Config.PlayerTag || 
 		    (other.rigidbody!=null && other.rigidbody.velocity.magnitude>0.5f)){
 			ReplaceNow(other.transform.forward);
 		}
@@ -67,7 +67,7 @@ public class ReplaceByRagdoll : MonoBehaviour {
 		obj.renderer.material=sourceRenderer.material;
 
 		// Impulse of 50 along pushDirection; a death pushes straight up.
-		Vector3 pushForce=pushDirection*50;
+		Vector3 pushForce=pushDirection*Config.RagdollPushPower;
 		obj.rigidbody.AddForce(pushForce,ForceMode.Impulse);
 
 		if(GameRoot.instance!=null && collider!=null){

@@ -98,7 +98,7 @@ public class SoundManager : MonoBehaviour
 
     public void GenerateSoundForCollider(Collider collider, Vector3 contactPoint)
     {
-        if (soundsThisFrame >= 2)
+        if (soundsThisFrame >= Config.MaxSoundsPerFrame)
         {
             return;
         }

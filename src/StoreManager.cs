@@ -248,7 +248,7 @@ public class StoreItem
 		_isVirtual=isVirtual;
     }
 
-    public static StoreItem Rocket = new StoreItem(StoreItemType.Rocket, false, "com.renvoro.goat.commando.rocket", string.Empty,false);
+    public static StoreItem Rocket = new StoreItem(StoreItemType.Rocket, false, Config.IAP_Rocket, string.Empty,false);
     
     public static StoreItem Unlockable_MachineGun = new StoreItem(StoreItemType.Unlockable_MachineGun, false,
                                                                   StoreItemType.Unlockable_MachineGun.ToString(),
