@@ -407,7 +407,7 @@ public class GoatController : MonoBehaviour {
 
 			if(hitEffectPrefab!=null){
 				GameObject effect=(GameObject)Instantiate(hitEffectPrefab,GetHitPoint(victim.collider),Quaternion.identity);
-				GameObject.Destroy(effect.gameObject,2);
+				GameObject.Destroy(effect,2);
 			}
 			if(victim.rigidbody!=null){
 				victim.rigidbody.AddForce(transform.forward*pushPower,ForceMode.Force);

@@ -367,8 +367,7 @@ public class SharkController : MonoBehaviour {
 
 	Collider[] DetectHitColliders()
 	{
-		Collider[] colliders = Physics.OverlapSphere(transform.collider.bounds.center, hitRadius, hitLayers.value);
-		return colliders;
+		return Physics.OverlapSphere(transform.collider.bounds.center, hitRadius, hitLayers.value);
 	}
 
 	DamageManager FilterBestVictim(Collider[] colliders)

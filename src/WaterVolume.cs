@@ -26,7 +26,7 @@ public class WaterVolume : MonoBehaviour {
 			// sleepTimer is set only in Awake, so this mutes splashes only during the first
 			// effectSleepTime seconds after load.
 			if (splashEffect != null && Time.time - sleepTimer > effectSleepTime) {
-				GameObject splashObj = (GameObject)(Instantiate(splashEffect));
+				GameObject splashObj = (GameObject)Instantiate(splashEffect);
                 Vector3 position = collider.ClosestPointOnBounds(other.transform.position);
 				// Placed on this volume's bounds nearest the object, raised 0.1, and removed after
 				// 2 seconds.
